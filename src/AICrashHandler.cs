@@ -1,0 +1,7 @@
+using UnityEngine;
+public class AICrashHandler : MonoBehaviour {
+public AIHandler SelfAIHandler;
+void OnCollisionEnter(Collision Obj)
+{
+}
+}

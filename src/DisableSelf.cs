@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DisableSelf : MonoBehaviour {
+
+    public void SetActiveFalse()
+    {
+        gameObject.SetActive(false);
+    }
+}

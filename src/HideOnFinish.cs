@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HideOnFinish : MonoBehaviour 
+{		
+	public void CallHide ()
+	{
+		gameObject.SetActive(false);
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class SetAchievementDisplay : MonoBehaviour {
+    public int AchievementID; 
+    public UISprite SelfAchievementContainer;
+    public UISprite SelfAchievementIcon;
+    public UILabel SelfAchievementTitle;
+    public UILabel SelfAchievementLabel;
+
+    private void OnEnable()
+    {
+        bool e = PropertyManager.Instance.HasCompletedAchievement[AchievementID];
+        SelfAchievementContainer.alpha = e ? 1.0f : 0.6f;
+        SelfAchievementIcon.alpha = e ? 1.0f : 0.4f;
+
+        string title = PropertyManager.Instance.GetAchivementOther(AchievementID, "title") + " (" + int.Parse(PropertyManager.Instance.GetAchivementOther(AchievementID, "reward")).ToString("n0") + " CR)";
+        SelfAchievementTitle.text = title;
+
+        string description = PropertyManager.Instance.GetAchivementDescription(AchievementID, e);
+        SelfAchievementLabel.text = e==true ? "Already earned!\n" + description : description  + " to earn this achievement!";
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TurntableController : MonoBehaviour {
+
+	void Update () 
+    {
+	}
+}
