@@ -3,6 +3,8 @@ using UnityEngine;
 public class MissionManager : MonoBehaviour
 {	
 	public static MissionManager Instance;
+	// Zone types as MissionZoneData.ZoneType holds them (AIDistanceBar reads the chase by this name).
+	public static class MissionType { public const int EscapeEvade = 2; }
 
 	public GameObject MissionZoneTemplate;
 
@@ -92,13 +94,13 @@ public class MissionManager : MonoBehaviour
 	private int TM_CurMissionTargetID = -1;
 	
 	[System.NonSerialized]
-	public System.Collections.Generic.List<string> CrimeNameList = new System.Collections.Generic.List<string>();
+	public System.Collections.Generic.List<string> CrimeNameList = new System.Collections.Generic.List<string>(){"A robbery", "A burglary", "A car theft", "Vandalism", "A street fight"};
 	
 	[System.NonSerialized]
-	public System.Collections.Generic.List<string> CrimeLocationList = new System.Collections.Generic.List<string>();
+	public System.Collections.Generic.List<string> CrimeLocationList = new System.Collections.Generic.List<string>(){"the city bank", "the docks", "the shopping district", "the old warehouse", "the town square"};
 	
 	[System.NonSerialized]
-	public System.Collections.Generic.List<string> CrimeEndMessage = new System.Collections.Generic.List<string>();
+	public System.Collections.Generic.List<string> CrimeEndMessage = new System.Collections.Generic.List<string>(){"and arrest the suspects!", "as fast as you can!", "before the suspects get away!", "and secure the area!"};
 	
 	[System.NonSerialized]
 	private System.Collections.Generic.List<string> _GreenMissionDescriptions = new System.Collections.Generic.List<string>();

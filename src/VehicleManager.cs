@@ -257,11 +257,11 @@ public class VehicleManager : MonoBehaviour {
 			{
 				UnequipAllVehicles();
 				VehicleInfo[VehicleID].IsEquiped = true;
+				CurrentVehicle = VehicleID;
 				HelpScreenManager.Instance.PopSmallMessage("Equipped!", "[44AAFF]"+VehicleTableManager.Instance.GetVehicleLabel(VehicleID)+"[-]");
 				RightDockManager.Instance.Vehicles_DisplayItem(VehicleID, false);
 				VehicleTableManager.Instance.GenerateIcons();
 				TopDockManager.Instance.UpdateDockData();
-				CurrentVehicle = VehicleID;
 				SaveHackCheck.Instance.SaveInt("CurrentVehicle", VehicleID);
 				SaveVehicles();
 			}

@@ -1,0 +1,55 @@
+// The physics events that the plain physics stand-in cannot make from the scene, for the player's
+// car: a crash at a speed, wheels off the ground or on one side, a slide, a flip, placing the car.
+using System.Globalization;
+using UnityEngine;
+
+public static class Events
+{
+	static VehicleSetupHandler Car { get { return VehicleSetupManager.Instance.CurrentCarHandler; } }
+
+	// crash SPEED [NAME]: the car hits the named object (a wall when none is named) at SPEED m/s.
+	public static void Crash(float speed, string into)
+	{
+		GameObject other = into == "" ? new GameObject("Wall") : EngineHost.Find(into, false);
+		if (into == "") other.AddComponent<BoxCollider>();
+		EngineHost.Collide(Car.gameObject, other, Car.transform.forward * speed);
+		if (into == "") Object.Destroy(other);
+		Game.Frames(1);
+	}
+
+	// Ground contact of every wheel (or of the left side only) and the sideways slip they report.
+	public static void Wheels(bool ground, bool bothSides, float slip)
+	{
+		foreach (WheelCollider w in Car.GetComponentsInChildren<WheelCollider>(true))
+		{
+			w.isGrounded = ground && (bothSides || w.transform.localPosition.x >= 0f);
+			w.sidewaysSlipValue = slip;
+		}
+		Game.Frames(1);
+	}
+
+	// flip [DEGREES] [side]: the car turns in the air about its forward axis (a roll-over), or its
+	// side axis, 30 degrees a frame, then its wheels touch whatever is below them again.
+	public static void Flip(float degrees, bool side)
+	{
+		Wheels(false, false, 0f);
+		for (float turned = 0f; turned < degrees; turned += 30f)
+		{
+			Transform t = Car.transform;
+			t.rotation = Quaternion.AngleAxis(Mathf.Min(30f, degrees - turned), side ? t.right : t.forward) * t.rotation;
+			Game.Frames(1);
+		}
+		Wheels(true, true, 0f);
+	}
+
+	// place X Y Z, or place NAME: the car stands still at that point or on that object.
+	public static void Place(string where)
+	{
+		string[] p = where.Split(' ');
+		Vector3 at = p.Length == 3
+			? new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture))
+			: EngineHost.Find(where, false).transform.position;
+		Car.SetPosition(at, Quaternion.Euler(0f, Car.transform.eulerAngles.y, 0f));
+		Game.Frames(1);
+	}
+}

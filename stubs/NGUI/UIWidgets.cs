@@ -1,0 +1,98 @@
+// Stand-in for the NGUI UI library's widgets (UIWidget, UILabel, UISprite, UIAtlas, UIFont): state only, nothing is drawn.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour
+{
+	[System.Serializable]
+	public class AnchorPoint
+	{
+		public Transform target;
+		public float relative;
+		public int absolute;
+
+		public void Set(float rel, float abs) { relative = rel; absolute = Mathf.FloorToInt(abs + 0.5f); }
+	}
+
+	public Color color = new Color(1f, 1f, 1f, 1f);
+	public int width = 100;
+	public int height = 100;
+	public AnchorPoint leftAnchor = new AnchorPoint();
+	public AnchorPoint rightAnchor = new AnchorPoint();
+
+	public float alpha
+	{
+		get { return color.a; }
+		set { Color c = color; c.a = value; color = c; }
+	}
+
+	// For the host: own alpha times the alpha of every widget above it (NGUI fades children with their parent).
+	public float finalAlpha
+	{
+		get
+		{
+			float a = alpha;
+			for (Transform t = transform.parent; t != null; t = t.parent)
+			{
+				UIWidget w = t.GetComponent<UIWidget>();
+				if (w != null) a *= w.alpha;
+			}
+			return a;
+		}
+	}
+
+	// Nothing is drawn here, so there is nothing to redraw.
+	public void MarkAsChanged() { }
+
+	// Width follows the left and right anchors: fractions of the target's width plus pixel offsets
+	// (a target without a widget counts as the screen).
+	public void UpdateAnchors()
+	{
+		if (leftAnchor.target == null || rightAnchor.target == null) return;
+		float l = TargetWidth(leftAnchor.target) * leftAnchor.relative + leftAnchor.absolute;
+		float r = TargetWidth(rightAnchor.target) * rightAnchor.relative + rightAnchor.absolute;
+		width = Mathf.RoundToInt(Mathf.Max(0f, r - l));
+	}
+
+	static float TargetWidth(Transform t)
+	{
+		UIWidget w = t.GetComponent<UIWidget>();
+		return w != null ? w.width : Screen.width;
+	}
+
+	void Update() { UpdateAnchors(); }
+}
+
+public class UILabel : UIWidget
+{
+	public string text = "";
+	public Color gradientTop = new Color(1f, 1f, 1f, 1f);
+	public Color gradientBottom = new Color(0.7f, 0.7f, 0.7f, 1f);
+	public Color effectColor = new Color(0f, 0f, 0f, 1f);
+}
+
+public class UISprite : UIWidget
+{
+	public UIAtlas atlas;
+	public string spriteName = "";
+
+	public UISpriteData GetAtlasSprite() { return atlas != null ? atlas.GetSprite(spriteName) : null; }
+}
+
+[System.Serializable]
+public class UISpriteData
+{
+	public string name;
+	public int x;
+}
+
+public class UIAtlas : MonoBehaviour
+{
+	public List<UISpriteData> spriteList = new List<UISpriteData>();
+
+	public UISpriteData GetSprite(string name) { return spriteList.Find(s => s.name == name); }
+}
+
+public class UIFont : MonoBehaviour
+{
+}
