@@ -57,7 +57,7 @@ public static class Game
 		case "air": Events.Wheels(false, false, 0f); break;
 		case "twowheels": Events.Wheels(true, false, 0f); break;
 		case "ground": Events.Wheels(true, true, 0f); break;
-		case "skid": Events.Wheels(true, true, a.Length > 1 ? float.Parse(a[1]) : 1f); break;
+		case "skid": Events.Wheels(true, true, a.Length > 1 ? float.Parse(a[1]) : 5f); break;
 		case "flip": Events.Flip(a.Length > 1 ? float.Parse(a[1]) : 180f, a.Length > 2 && a[2] == "side"); break;
 		case "place": Events.Place(rest); break;
 		case "quit": EngineHost.Quit(); return false;

@@ -12,7 +12,8 @@ public static class Program
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
-			if (!Game.Run(line)) break;
+			try { if (!Game.Run(line)) break; }
+			catch (InvalidOperationException e) { Console.WriteLine(e.Message); }
 		}
 		if (!UnityEngine.EngineHost.QuitRequested) UnityEngine.EngineHost.Quit();
 		return 0;

@@ -449,7 +449,7 @@ public class CarWheel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Inverse of GetSlope, multiplied by Slip. With coefficients 1, 2, 4, Slope 110 rounds to 2
+	/// Inverse of GetSlope, multiplied by Slip. With coefficients 1, 2, 4, Slope 110 lies in step 2
 	/// and gives 2 + 2/50*10 = 2.4 per unit of slip.
 	/// </summary>
 	public float GetValue(List<float> Coefs, float Slope, float Slip)
@@ -474,7 +474,7 @@ public class CarWheel : MonoBehaviour
 		}
 		
 		// Interpolate
-		result = Mathf.RoundToInt(Slope/50f);
+		result = Mathf.FloorToInt(Slope/50f);
 		float tempS = result*50;
 		float tempM = (result+1)*50;
 		slopeMin = Coefs[result-1];

@@ -85,7 +85,7 @@ namespace UnityEngine
 	public struct WheelHit
 	{
 		public Collider collider;
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float force, forwardSlip, sidewaysSlip;
 	}
 
@@ -113,7 +113,6 @@ namespace UnityEngine
 			Rigidbody rb = attachedRigidbody;
 			hit.collider = h.collider;
 			hit.point = h.point;
-			hit.normal = h.normal;
 			hit.forwardSlip = forwardSlipValue;
 			hit.sidewaysSlip = sidewaysSlipValue;
 			// The body's weight shared by its wheels.
@@ -124,7 +123,7 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
 		public Collider collider;
 	}
@@ -182,22 +181,21 @@ namespace UnityEngine
 				Collider col = sh.col;
 				if (col.isTrigger || !col.TakesPart || ((1 << col.gameObject.layer) & layerMask) == 0 || (ignore != null && sh.body == ignore)) continue;
 				float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-				Vector3 n = Vector3.zero, p = sh.c - origin;
+				Vector3 p = sh.c - origin;
 				bool miss = false;
 				for (int i = 0; i < 3 && !miss; i++)
 				{
 					float e = Vector3.Dot(sh.ax[i], p), f = Vector3.Dot(sh.ax[i], d), hi = i == 0 ? sh.h.x : i == 1 ? sh.h.y : sh.h.z;
 					if (Mathf.Abs(f) < 1e-7f) { miss = Mathf.Abs(e) > hi; continue; }
 					float t1 = (e + hi) / f, t2 = (e - hi) / f;
-					Vector3 n1 = -sh.ax[i] * Mathf.Sign(f);
 					if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-					if (t1 > tmin) { tmin = t1; n = n1; }
+					if (t1 > tmin) tmin = t1;
 					if (t2 < tmax) tmax = t2;
 					miss = tmin > tmax;
 				}
 				if (miss || tmin < 0 || tmin > best) continue;
 				best = tmin; found = true;
-				hitInfo.distance = tmin; hitInfo.point = origin + d * tmin; hitInfo.normal = n; hitInfo.collider = col;
+				hitInfo.distance = tmin; hitInfo.point = origin + d * tmin; hitInfo.collider = col;
 			}
 			return found;
 		}
@@ -210,15 +208,17 @@ namespace UnityEngine
 		{
 			foreach (Object o in Object.FindObjectsOfType(typeof(Rigidbody))) ((Rigidbody)o).Integrate(dt);
 			shapes = null;
-			List<Shape> l = Shapes();
+			// Sweep along x: sorted by left edge, each box meets only those starting before its right edge.
+			List<Shape> l = new List<Shape>(Shapes());
+			l.Sort((p, q) => (p.c.x - p.e.x).CompareTo(q.c.x - q.e.x));
 			HashSet<long> now = new HashSet<long>();
 			List<Pair> began = new List<Pair>();
 			for (int i = 0; i < l.Count; i++)
-				for (int j = i + 1; j < l.Count; j++)
+				for (int j = i + 1; j < l.Count && l[j].c.x - l[j].e.x <= l[i].c.x + l[i].e.x; j++)
 				{
 					Shape x = l[i], y = l[j];
 					Vector3 d = x.c - y.c, s = x.e + y.e;
-					if (Mathf.Abs(d.x) > s.x || Mathf.Abs(d.y) > s.y || Mathf.Abs(d.z) > s.z) continue;
+					if (Mathf.Abs(d.y) > s.y || Mathf.Abs(d.z) > s.z) continue;
 					Collider a = x.col, b = y.col;
 					Rigidbody ra = x.body, rb = y.body;
 					if (a.gameObject == b.gameObject || (ra != null && ra == rb)) continue;
