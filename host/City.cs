@@ -235,8 +235,9 @@ public static class City
 		mm.StarNum3 = Mat("Star3");
 		mm.StarNum4 = Mat("Star4");
 		mm.StarNum5 = Mat("Star5");
-		mm.FleeCarAI.Add(AICar("FleeCarSedan", 22f));
-		mm.FleeCarAI.Add(AICar("FleeCarVan", 18f));
+		// Both flee cars share a name, so the chased one is always "FleeCar(Clone)".
+		mm.FleeCarAI.Add(AICar("FleeCar", 22f));
+		mm.FleeCarAI.Add(AICar("FleeCar", 18f));
 
 		GameObject brief = B.Panel("IngameMissionBrief", hud);
 		brief.AddComponent<BoxCollider>();

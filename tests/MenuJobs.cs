@@ -1,4 +1,5 @@
 // One short test a job of the garage side (jobs 1-5 and 13-19), driven as a player would.
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -95,5 +96,129 @@ public class MenuJobs : Session
 		Assert.Equal(0, UpgradesTableManager.Instance.CurrentCategory);
 		Restart();
 		Assert.True(ItemManager.Instance.CheckPlayerHasEquiped(0, UpgradesTableManager.Instance.GetItemUID(4, 0)));
+	}
+}
+
+public class MenuJobs2 : Session
+{
+	[Fact]
+	public void BackKey_OpensPreClose_AndTheBackWindowButtonsCloseQuitOrRate()
+	{
+		Start();
+		Game.Run("key Escape");
+		Assert.Contains("PreCloseScreen", Game.Screen());
+		Assert.True(Backscreen_Manager.Instance.windowState);
+		Assert.Equal(0f, Time.timeScale);
+		string s = Tap("BackscreenNo", "ClosePreclose");
+		Assert.DoesNotContain("PreCloseScreen", s);
+		Assert.Equal(1f, Time.timeScale);
+		StringWriter log = new StringWriter();
+		EngineHost.Log = log;
+		Tap("GoMainMenu");
+		Game.Run("key Escape");
+		Tap("BackscreenRate");
+		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=" + PropertyManager.Instance.BundleID, log.ToString());
+		Game.Run("tap QuitGame");
+		Assert.True(EngineHost.QuitRequested);
+	}
+
+	[Fact]
+	public void RewardedAdvert_PaysCredits_UntilTheDailyCap()
+	{
+		Start();
+		string s = Tap("GoMainMenu", "CloseIngameTutorial", "ShowUnityAd");
+		Assert.Contains("Credits rewarded!", s);
+		Assert.Contains("You can watch 9 more adverts today!", s);
+		Assert.Equal(250, CreditsManager.Instance.GetCreditBalance());
+		for (int i = 0; i < 9; i++) Tap("HideAfterUnitAdMsg", "ShowUnityAd");
+		s = Tap("HideAfterUnitAdMsg", "ShowUnityAd");
+		Assert.Contains("Maximum rewards today!", s);
+		Assert.Equal(2500, CreditsManager.Instance.GetCreditBalance());
+	}
+
+	[Fact]
+	public void Sound_MuteAndUnmuteAll_IsSavedAndNotified()
+	{
+		Start();
+		string s = Tap("GoMainMenu", "CloseIngameTutorial", "ToggleSound");
+		Assert.Contains("Audio Muted!", s);
+		Assert.True(SoundManager.Instance.MenuMusic.mute);
+		Restart();
+		Assert.True(SoundManager.Instance.AudioMuted);
+		s = Tap("GoMainMenu", "ToggleSound");
+		Assert.Contains("Audio Unmuted!", s);
+		Assert.False(SoundManager.Instance.MenuMusic.mute);
+	}
+
+	[Fact]
+	public void Stats_ShowEveryStatistic_AndAchievementsEarnedOrNot_UnlockingPays()
+	{
+		Start();
+		string s = Tap("GoMainMenu", "CloseIngameTutorial", "GoStats");
+		Assert.Contains("TotalLaunches: 1", s);
+		Assert.Contains("FastestMissionCompletion: ???", s);
+		Assert.Contains("Achievement30: The Collector (50,000 CR)", s);
+		PropertyManager.Instance.UnlockAchievement(30);
+		Game.Frames(5);
+		Assert.Contains("Achievement Unlocked!", Game.Screen());
+		Assert.Equal(50000, CreditsManager.Instance.GetCreditBalance());
+		s = Tap("HideAfterUnitAdMsg", "GoMainMenu", "GoStats");
+		Assert.Contains("Achievement30Info: Already earned!", s);
+	}
+
+	[Fact]
+	public void HelpScreen_ShowsAndHides_TutorialsShowOnceInOrder_JHides()
+	{
+		Start();
+		string s = Tap("GoMainMenu");
+		Assert.Contains("TutorialBlock0", s);
+		Game.Run("key J");
+		Assert.DoesNotContain("TutorialOverlay", Game.Screen());
+		s = Tap("GoRootMenu", "GoMainMenu");
+		Assert.DoesNotContain("TutorialOverlay", s);
+		s = Tap("Help");
+		Assert.Contains("HelpTitle: Main Menu", s);
+		s = Tap("CloseHelp");
+		Assert.DoesNotContain("HelpScreen", s);
+		s = Tap("GoVehiclePurchase");
+		Assert.Contains("TutorialBlock1", s);
+		Assert.True(TutorialManager.Instance.VehUIDC.DragLocked);
+	}
+
+	[Fact]
+	public void SaveIntegrity_ATamperedSaveShowsTheResetScreen_AndResetRestoresDefaults()
+	{
+		Start();
+		Tap("GoMainMenu", "ShowUnityAd");
+		Game.Run("quit");
+		string prefs = Path.Combine(Save, "PlayerPrefs.txt");
+		File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("Credits\t250", "Credits\t999999"));
+		Start();
+		Assert.Contains("SaveHackScreen", Game.Screen());
+		Assert.Equal(999999, CreditsManager.Instance.GetCreditBalance());
+		string s = Tap("ResetGameData");
+		Assert.DoesNotContain("SaveHackScreen", s);
+		Assert.Equal(0, CreditsManager.Instance.GetCreditBalance());
+		Assert.Equal(1, PropertyManager.Instance.TotalAppLaunches);
+		Restart();
+		Assert.DoesNotContain("SaveHackScreen", Game.Screen());
+	}
+
+	[Fact]
+	public void Developer_CheatCredits_Toggles_ReturnToUpgrades_AndDebugLabels()
+	{
+		WithCar();
+		string s = Tap("GoOptions", "GoCheats", "GiveCredits100000");
+		Assert.Contains("Credits: 100,000 CR", s);
+		Assert.Contains("FPSCount", s);
+		bool ai = VehicleSetupManager.Instance.isAIEnabled;
+		Tap("ToggleAI", "ToggleAICam");
+		Assert.NotEqual(ai, VehicleSetupManager.Instance.isAIEnabled);
+		Assert.True(ScreenManager.Instance.AICamera.activeSelf);
+		s = Tap("ClearCredits", "ReturnUpgrades");
+		Assert.Equal(0, CreditsManager.Instance.GetCreditBalance());
+		Assert.Contains("TopDock_VehicleUpgrades", s);
+		s = Tap("DockButton", "GoRootMenu");
+		Assert.Contains("DebugVersion: Debug mode [v 1.0.0]", s);
 	}
 }
