@@ -2,7 +2,6 @@
 // player cars at the garage turntable, the map (ground, buildings, water, sky), missions with
 // their zone spots and flee cars, traffic and pickups, stunts, GPS, minimap and the in-game HUD
 // inside the menu's MainGame docks. Blank placeholder art: renderers hold plain materials.
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class City
@@ -118,6 +117,7 @@ public static class City
 				LensFlare f = Flare(k == 0 ? "SirenRed" : "SirenBlue", bar.transform, new Vector3(k == 0 ? -0.4f : 0.4f, 0f, 0f), 1f);
 				f.enabled = false;
 				sh.SirenLights.Add(f);
+				// The two flares take turns: each is lit for 'on' seconds of a 2*on cycle.
 				float on = 0.2f + 0.05f * s;
 				sh.SirenTimingsStart.Add(k * on);
 				sh.SirenTimingsEnd.Add(on);
