@@ -1,6 +1,7 @@
 // The physics events that the plain physics stand-in cannot make from the scene, for the player's
 // car: a crash at a speed, wheels off the ground or on one side, a slide, a flip, placing the car.
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 public static class Events
@@ -42,13 +43,25 @@ public static class Events
 		Wheels(true, true, 0f);
 	}
 
-	// place X Y Z, or place NAME: the car stands still at that point or on that object.
+	// place X Y Z, place NAME, or place green|orange|red|target: the car stands still at that point,
+	// on that object, or on the nearest shown mission zone of that kind (target: the mission's end).
 	public static void Place(string where)
 	{
 		string[] p = where.Split(' ');
-		Vector3 at = p.Length == 3
-			? new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture))
-			: EngineHost.Find(where, false).transform.position;
+		int kind = where == "target" ? 99 : System.Array.IndexOf(new[] { "red", "green", "orange" }, where);
+		Vector3 at;
+		if (p.Length == 3)
+			at = new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture));
+		else if (kind < 0)
+			at = EngineHost.Find(where, false).transform.position;
+		else
+		{
+			Vector3 car = Car.transform.position;
+			MissionZoneData zone = MissionManager.Instance.MissionZones
+				.Where(z => z.ZoneType == kind && z.MissionZone.activeInHierarchy)
+				.OrderBy(z => Vector3.Distance(z.MissionZone.transform.position, car)).First();
+			at = zone.MissionZone.transform.position - new Vector3(0f, 7f, 0f); // zones stand 7 m above their spot
+		}
 		Car.SetPosition(at, Quaternion.Euler(0f, Car.transform.eulerAngles.y, 0f));
 		Game.Frames(1);
 	}
