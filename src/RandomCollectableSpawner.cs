@@ -18,6 +18,11 @@ public class RandomCollectableSpawner : MonoBehaviour
 	{
 		Instance = this;
 	}
+
+	void Start ()
+	{
+		Init();
+	}
 	
 	public void Init()
 	{

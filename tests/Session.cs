@@ -49,6 +49,20 @@ public abstract class Session : IDisposable
 		Tap("GoVehicleUpgrades", "Upgrade Icon 03", "Upgrade Icon 00", "PurchaseItem", "EquipItem", "DockButton", "DockButton");
 	}
 
+	// ...and out on the streets, the first drive's tutorial closed.
+	protected void Driving(bool siren = false)
+	{
+		if (siren) WithSiren(); else WithCar();
+		Tap("GoDrive");
+		Game.Frames(60);
+		Tap("CloseIngameTutorial");
+	}
+
+	// The panels that are up: the screen's first line.
+	protected static string Up() { return Game.Screen().Split('\n')[0]; }
+
+	protected GameObject Car { get { return VehicleSetupManager.Instance.CurrentCarHandler.gameObject; } }
+
 	public void Dispose()
 	{
 		Assert.Empty(EngineHost.Errors);
