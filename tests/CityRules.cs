@@ -1,0 +1,141 @@
+// The rules and error paths the driving-side jobs rest on, through the scene the host builds.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MissionRules : Session
+{
+	[Fact]
+	public void GreenPass_PaysWhatThePassScreenShows_ByDistanceTimeAndStars()
+	{
+		Driving();
+		Game.Run("place green");
+		Tap("IngameMissionBrief", "CloseIngameTutorial");
+		int before = CreditsManager.Instance.GetCreditBalance();
+		Game.Run("place target");
+		Game.Frames(2);
+		string s = Game.Screen();
+		int distance = int.Parse(System.Text.RegularExpressions.Regex.Match(s, @"PassFailDistanceValue: (\d+)m").Groups[1].Value);
+		Assert.InRange(distance, 200, 700);
+		int shown = int.Parse(System.Text.RegularExpressions.Regex.Match(s, @"PassFailReward: ([\d,]+) cr").Groups[1].Value.Replace(",", ""));
+		Assert.Equal(shown, CreditsManager.Instance.GetCreditBalance() - before);
+		Assert.InRange(shown, 2 * distance / 3, 2 * distance / 3 + 10 + distance / 10 + 2);
+		Assert.Equal(1, PropertyManager.Instance.TotalMissionsCompleted);
+	}
+
+	[Fact]
+	public void MissionFails_SuspectAway_ChaseOver240Seconds_AndLeavingTheStreets()
+	{
+		Driving();
+		Game.Run("place orange");
+		Tap("IngameMissionBrief", "CloseIngameTutorial");
+		MissionManager.Instance.AIVehicle.GetComponent<AIHandler>().HasCompletedPathing = true;
+		Game.Frames(2);
+		Assert.Contains("The suspect got away!", Game.Screen());
+		Assert.Contains("Mission Failed (Police Chase)", Game.Screen());
+		Game.Frames(20);
+		Tap("HideAfterUnitAdMsg", "ClosePassFail");
+		Game.Run("place DriveStart");
+		Game.Run("place orange");
+		Tap("IngameMissionBrief");
+		Game.Frames(240 * 20);
+		Assert.Contains("You took too long! The chief called off the chase!", Game.Screen());
+		Game.Frames(20);
+		Tap("HideAfterUnitAdMsg", "ClosePassFail");
+		Game.Run("place DriveStart");
+		Game.Run("place green");
+		string screen = Tap("IngameMissionBrief", "ShowPauseScreen", "EndDrive");
+		Assert.Contains("You abandoned the streets and returned to the garage!", screen);
+		Assert.Equal(3, PropertyManager.Instance.TotalMissionsAttempted);
+	}
+}
+
+public class TrafficRules : Session
+{
+	[Fact]
+	public void Traffic_SpawnsOnlyBetween30And150Metres_AndNeverBeyondItsPool()
+	{
+		Driving();
+		Game.Run("place 0 0 9000");
+		Game.Frames(200);
+		Assert.Equal(0, TrafficManager.Instance.CurActiveTraffic);
+		Game.Run("place DriveStart");
+		Game.Frames(600);
+		GameObject[] cars = EngineHost.AllObjects().Where(g => g.activeInHierarchy && g.name.StartsWith("Traffic") && g.name.EndsWith("(Clone)")).ToArray();
+		Assert.InRange(cars.Length, 1, TrafficManager.Instance.MaxActiveTraffic);
+		Assert.Equal(cars.Length, TrafficManager.Instance.CurActiveTraffic);
+	}
+}
+
+public class StuntRules : Session
+{
+	[Fact]
+	public void Combo_PaysTheChainTimesTheSummedReward_AfterThreeIdleSeconds()
+	{
+		Driving();
+		int before = CreditsManager.Instance.GetCreditBalance();
+		StuntManager.Instance.InstantStunt("Roll");
+		StuntManager.Instance.InstantStunt("Jump");
+		Game.Frames(59);
+		Assert.Equal(before, CreditsManager.Instance.GetCreditBalance());
+		Game.Frames(2);
+		Assert.Equal(before + 2 * (150 + 200), CreditsManager.Instance.GetCreditBalance());
+		Assert.Contains("Total Reward: / 700 cr", Game.Screen());
+	}
+
+	[Fact]
+	public void TimedStunts_CountOnlyPastTheirMinimum_AndWaitOutTheCooldown()
+	{
+		Driving();
+		StuntManager s = StuntManager.Instance;
+		s.ActiveStunt("Jump");
+		Game.Frames(3);
+		s.EndStunt("Jump"); // 0.15 s: too short to count
+		s.ActiveStunt("2 Wheeler"); // within the half-second cooldown: ignored
+		Game.Frames(10);
+		s.EndStunt("2 Wheeler");
+		Assert.DoesNotContain("Combo x", Game.Screen());
+		s.ActiveStunt("2 Wheeler");
+		Game.Frames(10);
+		s.EndStunt("2 Wheeler");
+		Assert.Contains("Combo x1", Game.Screen());
+		Assert.Equal(0f, PropertyManager.Instance.TotalJumpTime);
+		Game.Frames(70);
+		Assert.InRange(CreditsManager.Instance.GetCreditBalance(), 11, 12); // 1 x (0.15 s x 10 + 0.5 s x 20)
+	}
+}
+
+public class SkidRules : Session
+{
+	[Fact]
+	public void SkidMarks_LinkedSectionsMakeQuadsAcrossTheirPath_InARingThatWraps()
+	{
+		Driving();
+		Skidmarks k = Skidmarks.Instance;
+		int last = -1;
+		for (int i = 0; i <= k.MaxMarks + 1; i++) last = k.AddSkidMark(new Vector3(i * 0.5f, 0f, 0f), Vector3.up, 1f, 1f, last);
+		Assert.Equal(k.MaxMarks + 1, last);
+		Game.Frames(1);
+		Vector3[] v = k.GetComponent<MeshFilter>().mesh.vertices;
+		Vector3 g = new Vector3(0f, k.GroundOffset, 0f);
+		Assert.Equal(new Vector3((k.MaxMarks - 1) * 0.5f, 0f, 0.5f) + g, v[0]);
+		Assert.Equal(new Vector3(k.MaxMarks * 0.5f, 0f, -0.5f) + g, v[3]);
+		Assert.Equal(new Vector3((k.MaxMarks + 1) * 0.5f, 0f, 0.5f) + g, v[6]);
+		Assert.Equal(new Vector3(0.5f, 0f, 0.5f) + g, v[8]); // slot 2 still holds the first round's quad
+		Assert.Equal(-1, k.AddSkidMark(Vector3.zero, Vector3.up, -1f, 1f, -1));
+	}
+
+	[Fact]
+	public void WheelSlipRatio_KeepsTheSlipsSign_AndPassesOneBeyondThePeak()
+	{
+		Driving();
+		CarWheel w = VehicleSetupManager.Instance.CurrentCarHandler.GetComponentsInChildren<CarWheel>()[0];
+		Game.Run("skid 0");
+		Assert.Equal(0f, w.getSidewaysSlipRatio());
+		Game.Run("skid 5");
+		float r = w.getSidewaysSlipRatio();
+		Assert.True(r > 1f);
+		Game.Run("skid -5");
+		Assert.Equal(-r, w.getSidewaysSlipRatio(), 3);
+	}
+}
