@@ -32,10 +32,9 @@ namespace UnityEngine
 		}
 	}
 
-	// A level load that finishes over four frames; EngineHost.LevelLoaded lets the host build the level.
+	// A level load that finishes over four frames (the scene's objects are all built by the host).
 	public sealed class AsyncOperation : YieldInstruction
 	{
-		internal string level;
 		public float progress { get; private set; }
 		public bool isDone { get; private set; }
 
@@ -45,7 +44,6 @@ namespace UnityEngine
 			if (progress < 1f) return;
 			isDone = true;
 			EngineHost.loads.Remove(this);
-			if (EngineHost.LevelLoaded != null) EngineHost.LevelLoaded(level);
 		}
 	}
 }

@@ -11,12 +11,9 @@ namespace UnityEngine
 	{
 		public static float FrameTime = 0.05f;
 		public static bool QuitRequested;
-		public static bool Verbose;
 		public static TextWriter Log = Console.Out;
 		// Exceptions thrown by scripts; like Unity, they are reported and the frame goes on.
 		public static readonly List<Exception> Errors = new List<Exception>();
-		// Called with the level name when Application.LoadLevelAdditiveAsync finishes, so the host can build it.
-		public static Action<string> LevelLoaded;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -162,7 +159,7 @@ namespace UnityEngine
 		{
 			Errors.Add(e);
 			Log.WriteLine("[exception] " + where + ": " + e.GetType().Name + ": " + e.Message);
-			if (Verbose) Log.WriteLine(e.StackTrace);
+			Log.WriteLine(e.StackTrace);
 		}
 
 		static void Each(string name)

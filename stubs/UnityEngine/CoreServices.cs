@@ -123,7 +123,7 @@ namespace UnityEngine
 
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName)
 		{
-			AsyncOperation op = new AsyncOperation { level = levelName };
+			AsyncOperation op = new AsyncOperation();
 			EngineHost.loads.Add(op);
 			return op;
 		}
@@ -146,7 +146,7 @@ namespace UnityEngine
 		public static void Log(object message) { Write(message); }
 		public static void LogWarning(object message) { Write(message); }
 		public static void LogError(object message) { Write(message); }
-		static void Write(object message) { if (EngineHost.Verbose) EngineHost.Log.WriteLine("[log] " + message); }
+		static void Write(object message) { EngineHost.Log.WriteLine("[log] " + message); }
 	}
 
 	public struct LayerMask
