@@ -93,7 +93,9 @@ public class PurchaseRules : Session
 		int w1 = UpgradesTableManager.Instance.GetItemUID(1, 1), w2 = UpgradesTableManager.Instance.GetItemUID(1, 2);
 		int basePrice = UpgradesTableManager.Instance.UpgradeIcons[1].get[1].Price;
 		Assert.Equal(basePrice, UpgradesTableManager.Instance.GetItemPrice(w1));
-		Tap("GoVehicleUpgrades", "Upgrade Icon 00", "Upgrade Icon 01", "PurchaseItem", "EquipItem");
+		string screen = Tap("GoVehicleUpgrades", "Upgrade Icon 00", "Upgrade Icon 01");
+		Assert.Contains("Handling: 46 +6", screen); // the left dock's bars show the preview's change
+		Tap("PurchaseItem", "EquipItem");
 		Assert.Equal(1, ItemManager.Instance.GetEquippedFromCat((int)ItemManager.Category.Wheels, 0));
 		Assert.False(ItemManager.Instance.CheckPlayerHasEquiped(0, UpgradesTableManager.Instance.GetItemUID(1, 0)));
 		Assert.Same(VehicleSetupManager.Instance.WheelTextures[1], VehicleSetupManager.Instance.WheelMaterial.mainTexture);

@@ -53,6 +53,7 @@ public class MenuJobs : Session
 		s = Tap("Vehicle Icon 1");
 		Assert.Contains("VehicleName: Interceptor", s);
 		Assert.Contains("VehiclePrice: 25000", s);
+		Assert.Contains("Acceleration: 55", s);
 		s = Tap("PurchaseVehicle");
 		Assert.Contains("Not enough credits!", s);
 		Assert.False(VehicleManager.Instance.CheckPlayerOwnsVehicle(1));
