@@ -58,13 +58,6 @@ public static class B
 		return go;
 	}
 
-	public static ButtonHandler Command(string command, Transform parent)
-	{
-		ButtonHandler b = Button(command, parent).AddComponent<ButtonHandler>();
-		b.Command = command;
-		return b;
-	}
-
 	// A slide-in tween with its SetPositionTween, as the docks and popups have.
 	public static TweenPosition Tween(GameObject go, float duration = 0.3f, bool autoPlay = true)
 	{
