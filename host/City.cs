@@ -25,24 +25,12 @@ public static class City
 
 		// Player cars, inactive like in the garage, at the turntable.
 		VehicleSetupManager vsm = Menus.Setup;
-		Transform turntable = Find("Turntable");
 		Transform cars = B.Obj("PlayerVehicles", city).transform;
 		vsm.Vehicles.Clear();
 		for (int i = 0; i < vehicles; i++)
-			vsm.Vehicles.Add(PlayerCar(i, cars, turntable != null ? turntable.position : Vector3.zero, upgrades.UpgradeIcons[4].get.Count));
+			vsm.Vehicles.Add(PlayerCar(i, cars, Find("Turntable").position, upgrades.UpgradeIcons[4].get.Count));
 		vsm.DriveStartTransform = B.Obj("DriveStart", city, P(-375f, -375f)).transform;
 		vsm.DriveStartTransform.rotation = Quaternion.Euler(0f, 90f, 0f);
-		if (vsm.GarageInside == null) vsm.GarageInside = Find("GarageInside") != null ? Find("GarageInside").gameObject : B.Obj("GarageInside", city);
-		if (vsm.MirrorCamera == null) vsm.MirrorCamera = B.Add<Camera>("MirrorCamera", city);
-		if (vsm.WheelMaterial == null) vsm.WheelMaterial = Mat("Wheels");
-		if (vsm.WheelTextures.Count == 0)
-			for (int i = 0; i < upgrades.UpgradeIcons[1].get.Count; i++)
-			{
-				Texture2D t = new Texture2D(64, 64);
-				t.name = "Wheel" + i;
-				vsm.WheelTextures.Add(t);
-			}
-		if (vsm.PlayerLayers == 0) vsm.PlayerLayers = 1 << PlayerLayer;
 		vsm.SkyboxMain = B.Add<RealSky>("Skybox", city);
 		vsm.SkyboxMirror = B.Add<RealSky>("SkyboxMirror", city);
 		vsm.SkyboxMirror.Reversed = true;
@@ -50,7 +38,7 @@ public static class City
 		BuildMap(city);
 		BuildMissions(city, hud);
 		BuildTraffic(city);
-		BuildHUD(city, hud, vsm);
+		BuildHUD(city, vsm);
 	}
 
 	// ---- cars ----
@@ -338,7 +326,7 @@ public static class City
 
 	// ---- GPS, minimap, stunts, skid marks and the in-game HUD ----
 
-	static void BuildHUD(Transform city, Transform hud, VehicleSetupManager vsm)
+	static void BuildHUD(Transform city, VehicleSetupManager vsm)
 	{
 		GPSManager gps = B.Add<GPSManager>("GPS", city);
 		gps.Agent = B.Add<NavMeshAgent>("GPSAgent", gps.transform);
@@ -358,11 +346,11 @@ public static class City
 
 		StuntManager sm = B.Add<StuntManager>("StuntManager", city);
 		sm.ComplimentWords.AddRange(new string[] { "Nice", "Great", "Awesome", "Sick", "Wicked" });
-		if (!Has<c_tracker>()) B.Add<c_tracker>("Tracker", city);
-		if (!Has<WopsBroken>()) B.Add<WopsBroken>("FileCheck", city);
+		B.Add<c_tracker>("Tracker", city);
+		B.Add<WopsBroken>("FileCheck", city);
 
 		// Pedals, steering, gears, speed and gear at the bottom.
-		Transform bottom = Dock("BottomDock_MainGame", hud);
+		Transform bottom = Find("BottomDock_MainGame");
 		string[] pedals = { "Accelerator", "Gas", "Brake", "Brake", "Handbrake", "Handbrake", "LeftTurn", "<", "RightTurn", ">", "GearUp", "Gear +", "GearDown", "Gear -" };
 		for (int i = 0; i < pedals.Length; i += 2) Ingame(pedals[i], bottom, pedals[i + 1]);
 		UILabel speed = B.Label("Speed", bottom);
@@ -371,7 +359,7 @@ public static class City
 
 		// Damage bar and the stunt combo at the top. These docks slide in after the drive has
 		// started, which DamageBarHandler and CameraDrag need when they are enabled.
-		Transform top = Dock("TopDock_MainGame", hud);
+		Transform top = Find("TopDock_MainGame");
 		DamageBarHandler bar = B.Add<DamageBarHandler>("DamageBar", top);
 		bar.Percentage = B.Label("DamagePercent", bar.transform);
 		bar.RemainingHealth = B.Add<UISprite>("DamageRemaining", bar.transform);
@@ -381,10 +369,10 @@ public static class City
 		sm.TotalScoreLabel = B.Label("TotalReward", top);
 		sm.TotalScoreLabel.gameObject.AddComponent<TweenPosition>().duration = 1f;
 		foreach (UILabel l in new UILabel[] { sm.LastStuntLabel, sm.ComboLabel, sm.TotalScoreLabel }) l.gameObject.SetActive(false);
-		if (!Has<lerpTest>()) B.Label("LerpCounter", top).gameObject.AddComponent<lerpTest>();
+		B.Label("LerpCounter", top).gameObject.AddComponent<lerpTest>();
 
 		// Camera, sirens and recovery on the right; the drag area turns the camera.
-		Transform right = Dock("RightDock_MainGame", hud);
+		Transform right = Find("RightDock_MainGame");
 		string[] buttons = { "NextCamera", "Camera", "ToggleSirenLights", "Siren Lights", "ToggleSirenAudio", "Siren Sound", "RecoverVehicle", "Recover (800 CR)" };
 		for (int i = 0; i < buttons.Length; i += 2) Ingame(buttons[i], right, buttons[i + 1]);
 		GameObject siren = B.Button("SirenButton", right);
@@ -393,7 +381,7 @@ public static class City
 		B.Button("CameraDrag", right).AddComponent<CameraDrag>();
 
 		// The minimap on the left: mission markers are cloned from the icon template.
-		Transform left = Dock("LeftDock_MainGame", hud);
+		Transform left = Find("LeftDock_MainGame");
 		MinimapManager mm = B.Add<MinimapManager>("Minimap", left);
 		mm.IconTemplate = B.Prefab("MinimapMarker");
 		mm.IconTemplate.AddComponent<UISprite>();
@@ -402,12 +390,8 @@ public static class City
 		Ingame("MinimapZoomOut", left, "-");
 
 		// The wreck screen can be rubbed.
-		Transform end = Find("EndScreen");
-		if (end != null && !Has<WreckTappy>())
-		{
-			WreckTappy wt = B.Button("WreckRub", end).AddComponent<WreckTappy>();
-			wt.SelfLabel = B.Label("WreckRubLabel", wt.transform);
-		}
+		WreckTappy wt = B.Button("WreckRub", Find("EndScreen")).AddComponent<WreckTappy>();
+		wt.SelfLabel = B.Label("WreckRubLabel", wt.transform);
 	}
 
 	// ---- helpers ----
@@ -434,18 +418,6 @@ public static class City
 		Material m = new Material(Shader.Find("Diffuse"));
 		m.name = name;
 		return m;
-	}
-
-	static bool Has<T>() where T : Component
-	{
-		return Root.GetComponentsInChildren<T>(true).Length > 0;
-	}
-
-	// The menu's panel of that name, or a new one if the menus have none.
-	static Transform Dock(string name, Transform fallback)
-	{
-		Transform t = Find(name);
-		return t != null ? t : B.Panel(name, fallback).transform;
 	}
 
 	// First object of that name under the scene root, active or not.
