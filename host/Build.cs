@@ -58,6 +58,14 @@ public static class B
 		return go;
 	}
 
+	// A tappable object with a caption label of the same name, so the printed screen shows what to tap.
+	public static T Button<T>(string name, Transform parent, string caption) where T : Component
+	{
+		GameObject go = Button(name, parent);
+		Label(name, go.transform, caption);
+		return go.AddComponent<T>();
+	}
+
 	// A slide-in tween with its SetPositionTween, as the docks and popups have.
 	public static TweenPosition Tween(GameObject go, float duration = 0.3f, bool autoPlay = true)
 	{

@@ -375,9 +375,7 @@ public static class City
 		Transform right = Find("RightDock_MainGame");
 		string[] buttons = { "NextCamera", "Camera", "ToggleSirenLights", "Siren Lights", "ToggleSirenAudio", "Siren Sound", "RecoverVehicle", "Recover (800 CR)" };
 		for (int i = 0; i < buttons.Length; i += 2) Ingame(buttons[i], right, buttons[i + 1]);
-		GameObject siren = B.Button("SirenButton", right);
-		siren.AddComponent<sirenButton>();
-		B.Label("SirenButton", siren.transform, "Sirens");
+		B.Button<sirenButton>("SirenButton", right, "Sirens");
 		B.Button("CameraDrag", right).AddComponent<CameraDrag>();
 
 		// The minimap on the left: mission markers are cloned from the icon template.
@@ -396,13 +394,10 @@ public static class City
 
 	// ---- helpers ----
 
-	// A HUD button named by its command, with a caption label of the same name as the menus' buttons.
-	static GameObject Ingame(string command, Transform parent, string caption)
+	// A HUD button named by its command.
+	static void Ingame(string command, Transform parent, string caption)
 	{
-		GameObject b = B.Button(command, parent);
-		B.Label(command, b.transform, caption);
-		b.AddComponent<IngameButtonHandler>().Command = command;
-		return b;
+		B.Button<IngameButtonHandler>(command, parent, caption).Command = command;
 	}
 
 	static LensFlare Flare(string name, Transform parent, Vector3 at, float brightness)

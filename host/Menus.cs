@@ -271,10 +271,10 @@ public static class Menus
 
 	static void Scrollers(Transform parent, UIDraggableCamera cam)
 	{
-		ClickableScroller s = Btn<ClickableScroller>("ScrollLeft", parent, "<");
+		ClickableScroller s = B.Button<ClickableScroller>("ScrollLeft", parent, "<");
 		s.DraggableCamera = cam;
 		s.IsLeft = true;
-		s = Btn<ClickableScroller>("ScrollRight", parent, ">");
+		s = B.Button<ClickableScroller>("ScrollRight", parent, ">");
 		s.DraggableCamera = cam;
 		s.IsRight = true;
 	}
@@ -319,7 +319,7 @@ public static class Menus
 
 	static void Help(Transform parent, string title, string body)
 	{
-		HelpButtonHandler h = Btn<HelpButtonHandler>("Help", parent, "?");
+		HelpButtonHandler h = B.Button<HelpButtonHandler>("Help", parent, "?");
 		h.HelpTitle = title;
 		h.HelpBody = body;
 		h.HelpResume = "Tap to resume";
@@ -375,11 +375,11 @@ public static class Menus
 		}
 
 		d = right.RightDock_DeveloperCheats.transform;
-		Btn<DebugGiveCredits>("GiveCredits1000", d, "+1,000 CR").Amount = 1000;
-		Btn<DebugGiveCredits>("GiveCredits100000", d, "+100,000 CR").Amount = 100000;
-		Btn<DebugGiveCredits>("ClearCredits", d, "Clear credits").Amount = -1;
+		B.Button<DebugGiveCredits>("GiveCredits1000", d, "+1,000 CR").Amount = 1000;
+		B.Button<DebugGiveCredits>("GiveCredits100000", d, "+100,000 CR").Amount = 100000;
+		B.Button<DebugGiveCredits>("ClearCredits", d, "Clear credits").Amount = -1;
 		foreach (string c in new[] { "ToggleAI", "ToggleSkid", "ToggleAutoRepair", "ToggleAICam" })
-			Btn<IngameButtonHandler>(c, d, c).Command = c;
+			B.Button<IngameButtonHandler>(c, d, c).Command = c;
 
 		B.Wire(right);
 		// These two stay transparent until an item is shown (Vehicles_/Upgrades_DisplayItem).
@@ -397,7 +397,7 @@ public static class Menus
 		help.TitleLabel = B.Label("HelpTitle", p);
 		help.MainLabel = B.Label("HelpText", p);
 		help.ResumeLabel = B.Label("HelpResume", p);
-		Btn<HelpButtonHandler>("CloseHelp", p, "Close").DoClose = true;
+		B.Button<HelpButtonHandler>("CloseHelp", p, "Close").DoClose = true;
 
 		// Notices: fade in (SmallPopTween), stay a while (SmallPopTweenLast), then hide; the
 		// manager pops the next queued one when the last tween ends.
@@ -425,7 +425,7 @@ public static class Menus
 		help.VehicleFlippedNotify = help.VehicleFlippedTween.gameObject;
 		p = help.VehicleFlippedNotify.transform;
 		B.Label("FlippedTitle", p, "Vehicle flipped!");
-		Btn<IngameButtonHandler>("RecoverVehicle", p, "Recover (800 CR)").Command = "RecoverVehicle";
+		B.Button<IngameButtonHandler>("RecoverVehicle", p, "Recover (800 CR)").Command = "RecoverVehicle";
 		Cmd("EndDrive", p, "Return to garage");
 
 		help.EndScreenTween = Popup("EndScreen", h, 0.3f);
@@ -465,9 +465,9 @@ public static class Menus
 		Cmd("RateGame", p, "Rate us");
 		Cmd("MoreGames", p, "More games");
 		p = B.Panel("BackWindow", p, true).transform;
-		Btn<Backscreen_Handler>("BackscreenNo", p, "No").button = Backscreen_Handler.buttons.no;
-		Btn<Backscreen_Handler>("BackscreenYes", p, "Yes").button = Backscreen_Handler.buttons.yes;
-		Btn<Backscreen_Handler>("BackscreenRate", p, "Rate").button = Backscreen_Handler.buttons.rate;
+		B.Button<Backscreen_Handler>("BackscreenNo", p, "No").button = Backscreen_Handler.buttons.no;
+		B.Button<Backscreen_Handler>("BackscreenYes", p, "Yes").button = Backscreen_Handler.buttons.yes;
+		B.Button<Backscreen_Handler>("BackscreenRate", p, "Rate").button = Backscreen_Handler.buttons.rate;
 	}
 
 	// A popup panel with its fade tween (no SetPositionTween: the managers drive these tweens).
@@ -491,17 +491,9 @@ public static class Menus
 		for (int i = 0; i < count; i++) list.Add(B.Add<UISprite>(name + i, parent));
 	}
 
-	// A tappable object with a caption label of the same name, so the printed screen shows what to tap.
-	static T Btn<T>(string name, Transform parent, string caption) where T : Component
-	{
-		GameObject go = B.Button(name, parent);
-		B.Label(name, go.transform, caption);
-		return go.AddComponent<T>();
-	}
-
 	static GameObject Cmd(string command, Transform parent, string caption)
 	{
-		ButtonHandler b = Btn<ButtonHandler>(command, parent, caption);
+		ButtonHandler b = B.Button<ButtonHandler>(command, parent, caption);
 		b.Command = command;
 		return b.gameObject;
 	}
