@@ -22,12 +22,6 @@ public abstract class Session : IDisposable
 	// Quits and starts again on the same save, as a second launch does.
 	protected void Restart() { Game.Run("quit"); Start(); }
 
-	protected string Run(params string[] lines)
-	{
-		foreach (string l in lines) Game.Run(l);
-		return Game.Screen();
-	}
-
 	// Taps each object in turn, letting the docks and popups slide for a few frames after each.
 	protected string Tap(params string[] names)
 	{
