@@ -6,12 +6,13 @@ public int Amount;
 
 void OnClick()
 {
+    int GiveAmount = Amount;
     if(Amount == -1)
     {
-        Amount = -CreditsManager.Instance.GetCreditBalance();
+        GiveAmount = -CreditsManager.Instance.GetCreditBalance();
     }
 
-    CreditsManager.Instance.AddCredits(Amount);
+    CreditsManager.Instance.AddCredits(GiveAmount);
 
     TopDockManager.Instance.UpdateDockData();
 }

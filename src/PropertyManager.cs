@@ -878,7 +878,7 @@ public class PropertyManager : MonoBehaviour
 	public string TextFriendlyNextAdTime(int InTimestamp)
 	{
 		System.DateTime end = new System.DateTime(1970,1,1,0,0,0,System.DateTimeKind.Utc);
-		end = end.AddSeconds(InTimestamp).ToLocalTime();
+		end = end.AddSeconds(InTimestamp);
 		
 		return (end.Hour != 1 ? 	"" + end.Hour+"h"	: "" + end.Hour +"h") + " "
 			+ (end.Minute != 1 ? 	"" + end.Minute+"m" : "" + end.Minute +"m") + " "
@@ -900,6 +900,9 @@ public class PropertyManager : MonoBehaviour
 	{
 		TotalPlayTime += Time.deltaTime;
 		
+		if (TotalPlayTime >= 600.0f){
+			UnlockAchievement(3);
+		}
 		if (TotalPlayTime >= 600.0f && !TutorialManager.Instance.Tutorials[10]){
 			OneTimeAnalyticsRecord(8);
 		}

@@ -76,6 +76,13 @@ public class SaveHackCheck : MonoBehaviour
 		PropertyManager.Instance.TotalCarWrecks = 0;
 		PropertyManager.Instance.FastestMissionCompletion = -1f;
 		PropertyManager.Instance.TotalMissionsCompleted = 0;
+		PropertyManager.Instance.TotalMissionsAttempted = 0;
+		PropertyManager.Instance.TotalGreenMissionsCompleted = 0;
+		PropertyManager.Instance.TotalOrangeMissionsCompleted = 0;
+		PropertyManager.Instance.TotalBonusCoinsCollected = 0;
+		PropertyManager.Instance.TotalDriftTime = 0f;
+		PropertyManager.Instance.TotalJumpTime = 0f;
+		PropertyManager.Instance.ResetMissionsPassedWithoutFail();
 		PropertyManager.Instance.FastestSpeedDriven = 0f;
 
 		//reset achievements

@@ -107,6 +107,7 @@ public class SoundManager : MonoBehaviour
 	private void LoadAudioState()
 	{
 		AudioMuted = PlayerPrefs.GetInt("AudioMuted", 0) == 0 ? false : true;
+		PrePauseAudioState = AudioMuted;
 	}
 	
 	private void SaveAudioState()

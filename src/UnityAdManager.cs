@@ -64,9 +64,8 @@ public class UnityAdManager : MonoBehaviour
 	{
 		int _lastAdTime = PlayerPrefs.GetInt("LastAdTimestamp", 0); // The timestamp when the last advert was shown
 		
-		System.DateTime NextAdTime = System.DateTime.UtcNow;
-		NextAdTime = NextAdTime.AddSeconds(_lastAdTime);
-		NextAdTime = NextAdTime.ToLocalTime();
+		System.DateTime NextAdTime = new System.DateTime(1970,1,1,0,0,0,System.DateTimeKind.Utc);
+		NextAdTime = NextAdTime.AddSeconds(43200 - (PropertyManager.Instance.GetNowTimestamp() - _lastAdTime)); // The time left of LoadAdLimit's 12-hour cooldown
 		
 		string nextHour = (NextAdTime.Hour != 1) ? NextAdTime.Hour.ToString() + " hours" : NextAdTime.Hour.ToString() + " hour";
 		string nextMin = (NextAdTime.Minute != 1) ? NextAdTime.Minute.ToString() + " minutes" : NextAdTime.Minute.ToString() + " minute";

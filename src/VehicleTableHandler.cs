@@ -59,6 +59,7 @@ public class VehicleTableHandler : MonoBehaviour {
 
 	public void SetStarIcons(float StarVal)
 	{
+		SetStarIcons(true);
 		for (int i = 0; i < Stars.Count; i++)
 		{
 			Stars[i].alpha = (i < StarVal) ? 1f : 0.2f;
@@ -69,7 +70,7 @@ public class VehicleTableHandler : MonoBehaviour {
 	{
 		for (int i = 0; i < Stars.Count; i++)
 		{
-			Stars[i].enabled = false;
+			Stars[i].enabled = SetActive;
 		}
 	}
 }

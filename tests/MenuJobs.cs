@@ -61,6 +61,8 @@ public class MenuJobs : Session
 		Assert.Contains("SmallPopTitle: Purchased!", s);
 		Assert.Contains("VehiclePrice: Owned!", s);
 		Assert.True(VehicleManager.Instance.CheckPlayerOwnsVehicle(0));
+		VehicleTableHandler row = VehicleTableManager.Instance.SelfTable.transform.GetChild(0).GetComponent<VehicleTableHandler>();
+		Assert.Equal(new[] { 1f, .2f, .2f, .2f, .2f }, row.Stars.ConvertAll(star => star.enabled ? star.alpha : 0f)); // one star
 	}
 
 	[Fact]
@@ -134,6 +136,7 @@ public class MenuJobs2 : Session
 		for (int i = 0; i < 9; i++) Tap("HideAfterUnitAdMsg", "ShowUnityAd");
 		s = Tap("HideAfterUnitAdMsg", "ShowUnityAd");
 		Assert.Contains("Maximum rewards today!", s);
+		Assert.Matches(@"Check back in (12 hours 0|11 hours 5\d) minutes", s);
 		Assert.Equal(2500, CreditsManager.Instance.GetCreditBalance());
 	}
 
@@ -146,7 +149,7 @@ public class MenuJobs2 : Session
 		Assert.True(SoundManager.Instance.MenuMusic.mute);
 		Restart();
 		Assert.True(SoundManager.Instance.AudioMuted);
-		s = Tap("GoMainMenu", "ToggleSound");
+		s = Tap("GoMainMenu", "GoVehicleUpgrades", "HideAfterUnitAdMsg", "ToggleSound");
 		Assert.Contains("Audio Unmuted!", s);
 		Assert.False(SoundManager.Instance.MenuMusic.mute);
 	}
@@ -158,13 +161,22 @@ public class MenuJobs2 : Session
 		string s = Tap("GoMainMenu", "CloseIngameTutorial", "GoStats");
 		Assert.Contains("TotalLaunches: 1", s);
 		Assert.Contains("FastestMissionCompletion: ???", s);
-		Assert.Contains("Achievement30: The Collector (50,000 CR)", s);
-		PropertyManager.Instance.UnlockAchievement(30);
+		Assert.Contains("Achievement3: 10 Minutes! (1,000 CR)", s);
+		PropertyManager.Instance.TotalPlayTime = 600f;
 		Game.Frames(5);
 		Assert.Contains("Achievement Unlocked!", Game.Screen());
-		Assert.Equal(50000, CreditsManager.Instance.GetCreditBalance());
+		Assert.Equal(1000, CreditsManager.Instance.GetCreditBalance());
 		s = Tap("HideAfterUnitAdMsg", "GoMainMenu", "GoStats");
-		Assert.Contains("Achievement30Info: Already earned!", s);
+		Assert.Contains("Achievement3Info: Already earned!", s);
+		// The play time is a duration: a time zone must not shift it.
+		string tz = System.Environment.GetEnvironmentVariable("TZ");
+		System.Environment.SetEnvironmentVariable("TZ", "Asia/Kolkata");
+		System.TimeZoneInfo.ClearCachedData();
+		Game.Frames(1);
+		s = Game.Screen();
+		System.Environment.SetEnvironmentVariable("TZ", tz);
+		System.TimeZoneInfo.ClearCachedData();
+		Assert.Matches(@"TotalPlayTime: 0h 10m \ds", s);
 	}
 
 	[Fact]
@@ -197,10 +209,19 @@ public class MenuJobs2 : Session
 		Start();
 		Assert.Contains("SaveHackScreen", Game.Screen());
 		Assert.Equal(999999, CreditsManager.Instance.GetCreditBalance());
+		PropertyManager pm = PropertyManager.Instance;
+		pm.TotalMissionsAttempted = pm.TotalGreenMissionsCompleted = pm.TotalOrangeMissionsCompleted = pm.TotalBonusCoinsCollected = 1;
+		pm.TotalDriftTime = pm.TotalJumpTime = 1f;
+		for (int i = 0; i < 19; i++) pm.IncMissionsPassedWithoutFail();
 		string s = Tap("ResetGameData");
 		Assert.DoesNotContain("SaveHackScreen", s);
 		Assert.Equal(0, CreditsManager.Instance.GetCreditBalance());
 		Assert.Equal(1, PropertyManager.Instance.TotalAppLaunches);
+		Assert.Contains("MissionsPassedFailed: 0/0", Tap("GoMainMenu", "CloseIngameTutorial", "GoStats"));
+		Assert.Equal(0, pm.TotalGreenMissionsCompleted + pm.TotalOrangeMissionsCompleted + pm.TotalBonusCoinsCollected);
+		Assert.Equal(0f, pm.TotalDriftTime + pm.TotalJumpTime);
+		pm.IncMissionsPassedWithoutFail();
+		Assert.False(pm.HasCompletedAchievement[26]); // twenty in a row counts from the reset
 		Restart();
 		Assert.DoesNotContain("SaveHackScreen", Game.Screen());
 	}
@@ -216,7 +237,7 @@ public class MenuJobs2 : Session
 		Tap("ToggleAI", "ToggleAICam");
 		Assert.NotEqual(ai, VehicleSetupManager.Instance.isAIEnabled);
 		Assert.True(ScreenManager.Instance.AICamera.activeSelf);
-		s = Tap("ClearCredits", "ReturnUpgrades");
+		s = Tap("ClearCredits", "GiveCredits1000", "ClearCredits", "ReturnUpgrades");
 		Assert.Equal(0, CreditsManager.Instance.GetCreditBalance());
 		Assert.Contains("TopDock_VehicleUpgrades", s);
 		s = Tap("DockButton", "GoRootMenu");
