@@ -183,7 +183,7 @@ public class ItemManager : MonoBehaviour {
 	public void PurchaseItem(int VehicleID, int UID)
 	{
 		ItemDataStore Item = GetItem(VehicleID, UID);
-		if(Item != null && Item.IsOwned == false && UpgradesTableManager.Instance.GetItemCategory(UID) > 0)
+		if(Item != null && Item.IsOwned == false)
 		{
 			int PartPrice = UpgradesTableManager.Instance.GetItemPrice(UID);
 			if(CreditsManager.Instance.CheckHasEnoughCredits(PartPrice))

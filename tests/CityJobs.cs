@@ -32,7 +32,7 @@ public class CityJobs : Session
 		Game.Run("up up");
 		Game.Run("up right");
 		Assert.NotEqual(at, Car.transform.position);
-		Assert.NotEqual(0f, Car.transform.eulerAngles.y % 360f - 90f);
+		Assert.InRange(Car.transform.eulerAngles.y, 91f, 180f); // turned right from the start's 90 degrees
 		string s = Tap("ToggleSirenLights");
 		Assert.Contains("No siren equipped!", s);
 		s = Tap("HideAfterUnitAdMsg", "NextCamera");
@@ -179,7 +179,11 @@ public class CityJobs : Session
 		Assert.Equal(1, PropertyManager.Instance.TotalCarWrecks);
 		s = Tap("EndDrive");
 		Assert.Contains("TopDock_Menu", s);
-		Tap("GoOptions", "GoCheats", "ToggleAutoRepair", "GoMainMenu", "GoDrive");
+		CreditsManager.Instance.AddCredits(4000);
+		Tap("GoVehicleUpgrades", "Upgrade Icon 00", "Upgrade Icon 02", "PurchaseItem", "EquipItem", "DockButton", "DockButton", "GoDrive");
+		Game.Run("crash 30");
+		Assert.Equal(100f - 30f / 1.38f, VehicleSetupManager.Instance.CurrentCarHandler.CarDamageScript.GetCurHealth(), 3); // strength 1.3 + 0.08 for the off-road tyres
+		Tap("ShowPauseScreen", "EndDrive", "GoOptions", "GoCheats", "ToggleAutoRepair", "GoMainMenu", "GoDrive");
 		Game.Run("crash 60");
 		Assert.Equal(100f, VehicleSetupManager.Instance.CurrentCarHandler.CarDamageScript.GetCurHealth());
 	}

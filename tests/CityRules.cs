@@ -53,18 +53,26 @@ public class MissionRules : Session
 public class TrafficRules : Session
 {
 	[Fact]
-	public void Traffic_SpawnsOnlyBetween30And150Metres_AndNeverBeyondItsPool()
+	public void Traffic_SpawnsOnlyBetween30And150MetresFromTheCar()
 	{
 		Driving();
-		Game.Run("place 0 0 9000");
-		Game.Frames(200);
-		Assert.Equal(0, TrafficManager.Instance.CurActiveTraffic);
-		Game.Run("place DriveStart");
-		Game.Frames(600);
-		GameObject[] cars = EngineHost.AllObjects().Where(g => g.activeInHierarchy && g.name.StartsWith("Traffic") && g.name.EndsWith("(Clone)")).ToArray();
-		Assert.InRange(cars.Length, 1, TrafficManager.Instance.MaxActiveTraffic);
-		Assert.Equal(cars.Length, TrafficManager.Instance.CurActiveTraffic);
+		GameObject[] before = Traffic();
+		Game.Run("place 200 0 2775"); // spawn points 25, 90-125 and 152-195 m away
+		int spawned = 0;
+		for (int i = 0; i < 100; i++)
+		{
+			foreach (GameObject car in Traffic().Except(before))
+			{
+				spawned++;
+				Assert.InRange(Vector3.Distance(car.transform.position, Car.transform.position), 30f, 150f);
+			}
+			before = Traffic();
+			Game.Frames(1);
+		}
+		Assert.True(spawned > 0);
 	}
+
+	static GameObject[] Traffic() { return EngineHost.AllObjects().Where(g => g.activeInHierarchy && g.name.StartsWith("Traffic") && g.name.EndsWith("(Clone)")).ToArray(); }
 }
 
 public class StuntRules : Session

@@ -68,7 +68,7 @@ public class SaveRules : Session
 public class PurchaseRules : Session
 {
 	[Fact]
-	public void Purchases_AreRefusedWithoutCredits_AndForCategoryButtonsOrUnownedItems()
+	public void Purchases_AreRefusedWithoutCredits_AndUnownedItemsOrVehiclesCannotBeEquipped()
 	{
 		WithCar();
 		int dear = UpgradesTableManager.Instance.GetItemUID(1, 2);
@@ -78,9 +78,6 @@ public class PurchaseRules : Session
 		Assert.False(ItemManager.Instance.CheckPlayerOwnsItem(0, dear));
 		ItemManager.Instance.EquipItem(0, dear);
 		Assert.False(ItemManager.Instance.CheckPlayerHasEquiped(0, dear));
-		CreditsManager.Instance.AddCredits(1000000);
-		ItemManager.Instance.PurchaseItem(0, UpgradesTableManager.Instance.GetItemUID(0, 1));
-		Assert.False(ItemManager.Instance.CheckPlayerOwnsItem(0, UpgradesTableManager.Instance.GetItemUID(0, 1)));
 		VehicleManager.Instance.EquipVehicle(2);
 		Assert.Equal(0, VehicleManager.Instance.CurrentVehicle);
 	}
@@ -96,6 +93,7 @@ public class PurchaseRules : Session
 		string screen = Tap("GoVehicleUpgrades", "Upgrade Icon 00", "Upgrade Icon 01");
 		Assert.Contains("Handling: 46 +6", screen); // the left dock's bars show the preview's change
 		Tap("PurchaseItem", "EquipItem");
+		Assert.Equal(1000000 - basePrice, CreditsManager.Instance.GetCreditBalance());
 		Assert.Equal(1, ItemManager.Instance.GetEquippedFromCat((int)ItemManager.Category.Wheels, 0));
 		Assert.False(ItemManager.Instance.CheckPlayerHasEquiped(0, UpgradesTableManager.Instance.GetItemUID(1, 0)));
 		Assert.Same(VehicleSetupManager.Instance.WheelTextures[1], VehicleSetupManager.Instance.WheelMaterial.mainTexture);

@@ -57,10 +57,12 @@ public class MenuJobs : Session
 		s = Tap("PurchaseVehicle");
 		Assert.Contains("Not enough credits!", s);
 		Assert.False(VehicleManager.Instance.CheckPlayerOwnsVehicle(1));
-		s = Tap("HideAfterUnitAdMsg", "Vehicle Icon 0", "PurchaseVehicle");
+		CreditsManager.Instance.AddCredits(30000);
+		s = Tap("HideAfterUnitAdMsg", "PurchaseVehicle");
 		Assert.Contains("SmallPopTitle: Purchased!", s);
 		Assert.Contains("VehiclePrice: Owned!", s);
-		Assert.True(VehicleManager.Instance.CheckPlayerOwnsVehicle(0));
+		Assert.True(VehicleManager.Instance.CheckPlayerOwnsVehicle(1));
+		Assert.Equal(5000, CreditsManager.Instance.GetCreditBalance());
 	}
 
 	[Fact]
@@ -87,8 +89,11 @@ public class MenuJobs : Session
 		Assert.Contains("DockButton: Back", s);
 		s = Tap("Upgrade Icon 01");
 		Assert.Matches(@"AccelerationChange: [+-]\d+%", s);
+		ItemManager.Instance.ItemInfo.ForEach(car => car.ForEach(i => i.IsOwned = true));
+		ItemManager.Instance.ItemInfo[0][UpgradesTableManager.Instance.GetItemUID(4, 0)].IsOwned = false; // the free siren: the last upgrade missing
 		s = Tap("Upgrade Icon 00", "PurchaseItem");
 		Assert.Contains("ItemPrice: Owned!", s);
+		Assert.True(PropertyManager.Instance.HasCompletedAchievement[43]); // every upgrade on every car
 		s = Tap("EquipItem");
 		Assert.Equal(0, ItemManager.Instance.GetEquippedFromCat((int)ItemManager.Category.Sirens, 0));
 		Assert.True(VehicleSetupManager.Instance.CurrentCarHandler.SirenLights[0].activeSelf);
