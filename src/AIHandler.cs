@@ -25,7 +25,7 @@ public int LastWaypointIID
     set{_LastWaypointIID = value;}
 }
 
-private int _AIID;
+private int _AIID = -1; // the traffic pool's index, set by TrafficManager; -1 for a chase car
 public int AIID
 {
     get{return _AIID;}
@@ -126,8 +126,8 @@ void Update()
 
     if(!VehicleSetupManager.Instance.IsDrivingVehicle || !gameObject.activeInHierarchy)
     {
-        // If the vehicle is destroyed by the player or not needed anymore, remove AI from the map.
-        if(IsVehicleDestroyed || !MissionManager.Instance.PlayerInMission)
+        // If a chase car is destroyed by the player or not needed anymore, remove it from the map; traffic stays in TrafficManager's pool.
+        if(AIID < 0 && (IsVehicleDestroyed || !MissionManager.Instance.PlayerInMission))
         {
             MissionManager.Instance.AIVehicle = null;
             Destroy(gameObject);
@@ -135,7 +135,7 @@ void Update()
         return;
     }
 
-    if(IsVehicleDestroyed || MissionManager.Instance.AIVehicle != gameObject || !MissionManager.Instance.PlayerInMission)
+    if(AIID < 0 && (IsVehicleDestroyed || MissionManager.Instance.AIVehicle != gameObject || !MissionManager.Instance.PlayerInMission))
     {
         if(Vector3.Distance(VehicleSetupManager.Instance.GetVehiclePosition(),transform.position) >= 200)
         {
@@ -423,7 +423,7 @@ void Update()
                 DesiredSteering = (Mathf.Atan2(TargetLocalVelocity.x, TargetLocalVelocity.z) * Mathf.Rad2Deg) / 360;
             }
 
-            if(!IsVehicleDestroyed)
+            if(!IsVehicleDestroyed && VehicleSetupManager.Instance.isAIEnabled)
             {
                 if(!IsReversing)
                 {

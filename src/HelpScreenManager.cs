@@ -114,7 +114,7 @@ private EventDelegate NextNotifyOnFinish;
 		if (ShowUpgradesButton) {AfterAdvertUpgradesButton.SetActive(true);}
 		
 		} else {
-		PropertyManager.Instance.PauseGame(false, false, true);
+		PropertyManager.Instance.PauseGame(PauseScreen.activeInHierarchy, false, true);
 		AfterAdvertUpgradesButton.SetActive(false);
 		}
 		
@@ -136,10 +136,10 @@ private EventDelegate NextNotifyOnFinish;
 	}
 	
 	public void UpdatePauseScreen() {
-		// The lock overlays are active when no mission is running, which blocks the mission help
-		// and quit controls.
-		PauseScreenMissionHelpLock.SetActive(!MissionManager.Instance.PlayerInMission);
-		PauseScreenMissionQuitLock.SetActive(!MissionManager.Instance.PlayerInMission);
+		// The lock overlays are active when no mission is running or it has ended (its pass/fail
+		// screen is up), which blocks the mission help and quit controls.
+		PauseScreenMissionHelpLock.SetActive(!MissionManager.Instance.PlayerInMission || MissionManager.Instance.PassFailScreen.activeInHierarchy);
+		PauseScreenMissionQuitLock.SetActive(!MissionManager.Instance.PlayerInMission || MissionManager.Instance.PassFailScreen.activeInHierarchy);
 	}
 	
 	public void SetPauseScreen(bool Active) {

@@ -171,6 +171,8 @@ public class MissionManager : MonoBehaviour
 	private float CM_TotalTimeChased = 0.0f;
 	[System.NonSerialized]
 	private float CM_MetersDrivenBefore = 0.0f; //extra data for end tally screen
+	[System.NonSerialized]
+	private float CM_BaseReward = 0.0f; //drawn once a chase, so the pass screen shows what is paid
 
 	[System.NonSerialized]
 	private bool CM_CurMissionHasDoneInitialSetup = false;
@@ -320,6 +322,7 @@ public class MissionManager : MonoBehaviour
 						AIVehicle = (GameObject)Instantiate(FleeCarAI[RandAI],TrafficManager.Instance.GetRandomWaypoint(), Quaternion.identity); //get spawn
 
 						CM_CurMissionStarReq = MissionZones[PlayerInMissionID].ZoneStarReq;
+						CM_BaseReward = Random.Range(CM_MinValue,CM_MaxValue);
 
 						CM_CurMissionHasDoneInitialSetup = true; //make sure nothing else happens again
 
@@ -524,6 +527,8 @@ public class MissionManager : MonoBehaviour
 
 	public void PlayerEndMission(bool DidPass, string FailReason = null, bool ShowEndScreen = true)
 	{
+		if(MissionEndState==true) //already passed or failed, it counts once however the player leaves
+			return;
 		if(ShowEndScreen==true && HelpScreenManager.Instance.EndScreen.activeInHierarchy)
 			ShowEndScreen = false;
 
@@ -595,7 +600,7 @@ public class MissionManager : MonoBehaviour
 				if(DidPass)
 				{
 					PropertyManager.Instance.IncTotalOrangeMissionsCompleted();
-					CreditsManager.Instance.AddCredits(Mathf.RoundToInt(Random.Range(CM_MinValue,CM_MaxValue) + CM_CurMissionStarReq * (CM_ChaseRewardVal * ((CM_MaxTimeChased - Mathf.Clamp(CM_TotalTimeChased,0,CM_MaxTimeChased))/CM_MaxTimeChased)) ));
+					CreditsManager.Instance.AddCredits(Mathf.RoundToInt(CM_BaseReward + CM_CurMissionStarReq * (CM_ChaseRewardVal * ((CM_MaxTimeChased - Mathf.Clamp(CM_TotalTimeChased,0,CM_MaxTimeChased))/CM_MaxTimeChased)) ));
 					//post done plyer wins
 					PropertyManager.Instance.TrySetNewLowMissionTime(CM_TotalTimeChased);	//fastest mission time, used for achievements
 
@@ -684,7 +689,7 @@ public class MissionManager : MonoBehaviour
 		if(MissionZones[PlayerInMissionID].ZoneType == 1) //green
 			PassFailReward.text = DidPass ? Mathf.RoundToInt(TM_CurMissionDistance/3f + TM_CurMissionRemTime * TM_CurMissionStarReq + (5 - (5 - TM_CurMissionStarReq)) * (TM_CurMissionDistance/3f)).ToString("n0") + " cr" : "0 cr"; //will be added to credits by then and shown in upgrades both fail states = 0
 		else //red/orange
-			PassFailReward.text = DidPass ? Mathf.RoundToInt(Random.Range(CM_MinValue,CM_MaxValue) + CM_CurMissionStarReq * (CM_ChaseRewardVal * ((CM_MaxTimeChased - Mathf.Clamp(CM_TotalTimeChased,0,CM_MaxTimeChased))/CM_MaxTimeChased)) ).ToString("n0") + " cr" : "0 cr"; //will be added to credits by then and shown in upgrades both fail states = 0
+			PassFailReward.text = DidPass ? Mathf.RoundToInt(CM_BaseReward + CM_CurMissionStarReq * (CM_ChaseRewardVal * ((CM_MaxTimeChased - Mathf.Clamp(CM_TotalTimeChased,0,CM_MaxTimeChased))/CM_MaxTimeChased)) ).ToString("n0") + " cr" : "0 cr"; //will be added to credits by then and shown in upgrades both fail states = 0
 	}
 
 	public void ClosePassFail()

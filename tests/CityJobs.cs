@@ -87,10 +87,18 @@ public class CityJobs : Session
 		Assert.Contains("AIHealthBar", Game.Screen());
 		Assert.Matches(@"AIDistance: \d+m", Game.Screen());
 		Game.Run("place FleeCar(Clone)");
+		for (int a = 0; a < PropertyManager.Instance.TotalAchievements; a++) PropertyManager.Instance.HasCompletedAchievement[a] = true; // none pays in between
+		int before = CreditsManager.Instance.GetCreditBalance();
 		for (int i = 0; i < 3; i++) Game.Run("crash 40 FleeCar(Clone)");
 		Game.Frames(5);
-		Assert.Contains("Mission Passed (Police Chase)", Game.Screen());
+		string s = Game.Screen();
+		Assert.Contains("Mission Passed (Police Chase)", s);
 		Assert.Equal(1, PropertyManager.Instance.TotalOrangeMissionsCompleted);
+		int shown = int.Parse(System.Text.RegularExpressions.Regex.Match(s, @"PassFailReward: ([\d,]+) cr").Groups[1].Value.Replace(",", ""));
+		Assert.Equal(shown, CreditsManager.Instance.GetCreditBalance() - before);
+		Game.Frames(20);
+		Tap("ClosePassFail", "ShowPauseScreen", "EndDrive");
+		Assert.Null(EngineHost.Find("FleeCar(Clone)", false));
 	}
 
 	[Fact]
@@ -108,10 +116,12 @@ public class CityJobs : Session
 		s = Tap("HideAfterUnitAdMsg", "EndCurMission");
 		Assert.Contains("You quit the active mission!", s);
 		Assert.Contains("Mission Failed (Emergency Call)", s);
+		Assert.Contains("PauseScreenMissionHelpLock, PauseScreenMissionQuitLock", Up());
 		Game.Run("tap ClosePassFail");
 		Assert.True(MissionManager.Instance.PlayerInMission);
+		Tap("HideAfterUnitAdMsg", "ClosePauseScreen");
 		Game.Frames(20);
-		Tap("HideAfterUnitAdMsg", "ClosePassFail");
+		Tap("ClosePassFail");
 		Assert.False(MissionManager.Instance.PlayerInMission);
 		Assert.Equal(1, PropertyManager.Instance.TotalMissionsAttempted);
 		Assert.Equal(0, PropertyManager.Instance.TotalMissionsCompleted);
@@ -148,11 +158,20 @@ public class CityJobs : Session
 	}
 
 	[Fact]
-	public void Traffic_AppearsInTheSpawnBand_AndVanishesFarAway_PickupsSitOnGroupOneSpawns()
+	public void Traffic_AppearsInTheSpawnBand_OnEveryDrive_AndVanishesFarAway_PickupsSitOnGroupOneSpawns_ToggleAIStopsIt()
 	{
-		Driving();
+		WithCar();
+		Tap("GoOptions", "GoCheats", "ToggleAI", "GoMainMenu", "GoDrive");
+		Game.Frames(60);
+		Tap("CloseIngameTutorial");
 		Game.Frames(100);
-		GameObject[] traffic = EngineHost.AllObjects().Where(g => g.activeInHierarchy && g.name.StartsWith("Traffic") && g.name.EndsWith("(Clone)")).ToArray();
+		Assert.All(Traffic(), g => Assert.Equal(Vector3.zero, g.rigidbody.velocity)); // the AI is off
+		Tap("ShowPauseScreen", "EndDrive", "GoOptions", "GoCheats", "ToggleAI", "GoMainMenu", "GoDrive");
+		Game.Frames(100);
+		Assert.Contains(Traffic(), g => g.rigidbody.velocity != Vector3.zero);
+		Tap("ShowPauseScreen", "EndDrive", "GoDrive");
+		Game.Frames(100);
+		GameObject[] traffic = Traffic();
 		Assert.NotEmpty(traffic);
 		Assert.Equal(traffic.Length, TrafficManager.Instance.CurActiveTraffic);
 		Vector3[] groupOne = TrafficManager.Instance.GetComponentsInChildren<WaypointHandler>().Where(w => w.GroupID == 1).Select(w => w.SelfCachedPosition).ToArray();
@@ -161,6 +180,8 @@ public class CityJobs : Session
 		Game.Frames(2);
 		Assert.Equal(0, TrafficManager.Instance.CurActiveTraffic);
 	}
+
+	static GameObject[] Traffic() { return EngineHost.AllObjects().Where(g => g.activeInHierarchy && g.name.StartsWith("Traffic") && g.name.EndsWith("(Clone)")).ToArray(); }
 
 	[Fact]
 	public void Damage_CrashesWearTheCar_AWreckEndsTheDriveWithItsCredits_AutoRepairKeepsItWhole()
@@ -190,6 +211,8 @@ public class CityJobs : Session
 		Driving();
 		Game.Run("key Escape");
 		Assert.Contains("PauseScreen", Up());
+		Assert.Equal(0f, Time.timeScale);
+		Tap("EndCurMission", "HideAfterUnitAdMsg");
 		Assert.Equal(0f, Time.timeScale);
 		Game.Run("key Escape");
 		Assert.DoesNotContain("PauseScreen", Up());

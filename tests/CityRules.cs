@@ -21,6 +21,9 @@ public class MissionRules : Session
 		Assert.Equal(shown, CreditsManager.Instance.GetCreditBalance() - before);
 		Assert.InRange(shown, 2 * distance / 3, 2 * distance / 3 + 10 + distance / 10 + 2);
 		Assert.Equal(1, PropertyManager.Instance.TotalMissionsCompleted);
+		Tap("ShowPauseScreen", "EndDrive");
+		Assert.Equal(1, PropertyManager.Instance.TotalMissionsAttempted);
+		Assert.Contains("Mission Passed (Emergency Call)", Game.Screen());
 	}
 
 	[Fact]
@@ -64,6 +67,11 @@ public class TrafficRules : Session
 		GameObject[] cars = EngineHost.AllObjects().Where(g => g.activeInHierarchy && g.name.StartsWith("Traffic") && g.name.EndsWith("(Clone)")).ToArray();
 		Assert.InRange(cars.Length, 1, TrafficManager.Instance.MaxActiveTraffic);
 		Assert.Equal(cars.Length, TrafficManager.Instance.CurActiveTraffic);
+		TrafficManager.Instance.enabled = false; // for a frame the cars update before it, as Unity's unset script order allows
+		Game.Run("place 0 0 9000");
+		TrafficManager.Instance.enabled = true;
+		Game.Frames(1);
+		Assert.DoesNotContain(cars, g => g == null); // hidden for reuse, not destroyed
 	}
 }
 
