@@ -40,10 +40,10 @@ public static class Game
 		case "frames": Frames(a.Length > 1 ? int.Parse(a[1]) : 1); break;
 		case "tap": Send(Tappable(rest), "OnPress", true, "OnClick", null, "OnPress", false); break;
 		case "press": Send(Tappable(rest), "OnPress", true); break;
-		case "release": Send(Tappable(rest), "OnPress", false); break;
-		case "drag":
+		case "release": Send(Tappable(rest), "OnDragEnd", null, "OnPress", false); break;
+		case "drag": // the finger stays down until "release NAME"
 			Vector2 d = new Vector2(float.Parse(a[a.Length - 2]), float.Parse(a[a.Length - 1]));
-			Send(Tappable(string.Join(" ", a, 1, a.Length - 3)), "OnDrag", d); break;
+			Send(Tappable(string.Join(" ", a, 1, a.Length - 3)), "OnDragStart", null, "OnDrag", d); break;
 		case "slide": // slide FROM > TO: a finger moving from one button onto another
 			string[] ft = rest.Split('>');
 			GameObject from = Tappable(ft[0].Trim()), to = Tappable(ft[1].Trim());
