@@ -90,7 +90,8 @@ public static class City
 		h.DriveCamera = B.Obj("DriveCamera", car.transform, false);
 		VehCameraControl cam = B.Add<VehCameraControl>("ChaseCamera", h.DriveCamera.transform);
 		cam.gameObject.AddComponent<Camera>();
-		cam.Target = car.transform;
+		// A mount without a rigidbody: VehCameraControl looks at its target only then.
+		cam.Target = B.Obj("ChaseCamTarget", car.transform).transform;
 		cam.InternalCam = B.Obj("CockpitCam", car.transform, new Vector3(-0.4f, 1.5f, 0.3f)).transform;
 		h.SirenAudio = B.Add<AudioSource>("SirenAudio", car.transform);
 		h.BrakelightLensFlares.Add(Flare("BrakeLightL", car.transform, new Vector3(-0.7f, 1f, -2.3f), 0f));
