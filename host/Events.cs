@@ -11,7 +11,7 @@ public static class Events
 	// crash SPEED [NAME]: the car hits the named object (a wall when none is named) at SPEED m/s.
 	public static void Crash(float speed, string into)
 	{
-		GameObject other = into == "" ? new GameObject("Wall") : EngineHost.Find(into, false);
+		GameObject other = into == "" ? new GameObject("Wall") : Named(into);
 		if (into == "") other.AddComponent<BoxCollider>();
 		EngineHost.Collide(Car.gameObject, other, Car.transform.forward * speed);
 		if (into == "") Object.Destroy(other);
@@ -53,7 +53,7 @@ public static class Events
 		if (p.Length == 3)
 			at = new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture));
 		else if (kind < 0)
-			at = EngineHost.Find(where, false).transform.position;
+			at = Named(where).transform.position;
 		else
 		{
 			Vector3 car = Car.transform.position;
@@ -64,5 +64,13 @@ public static class Events
 		}
 		Car.SetPosition(at, Quaternion.Euler(0f, Car.transform.eulerAngles.y, 0f));
 		Game.Frames(1);
+	}
+
+	// An active object of that name; a typo is told, as a tap's is, and the session goes on.
+	static GameObject Named(string name)
+	{
+		GameObject go = EngineHost.Find(name, false);
+		if (go == null) throw new System.InvalidOperationException("nothing named " + name);
+		return go;
 	}
 }
