@@ -47,9 +47,10 @@ public static class City
 	{
 		GameObject car = B.Obj(name, parent);
 		car.AddComponent<Rigidbody>().mass = 1200f;
-		// The body clears the ground: the wheels alone touch it.
+		// The body clears the ground (the wheels alone touch it) and takes the AI's obstacle rays,
+		// which it casts 0.5 m up.
 		BoxCollider box = car.AddComponent<BoxCollider>();
-		box.center = new Vector3(0f, 1.2f, 0f);
+		box.center = new Vector3(0f, 0.9f, 0f);
 		box.size = new Vector3(2f, 1.2f, 4.5f);
 		car.AddComponent<MeshRenderer>().material = Mat(name);
 		car.AddComponent<CarControl>();

@@ -43,14 +43,18 @@ public static class Events
 		Wheels(true, true, 0f);
 	}
 
-	// place X Y Z, place NAME, or place green|orange|red|target: the car stands still at that point,
-	// on that object, or on the nearest shown mission zone of that kind (target: the mission's end).
+	// place X Y Z, place NAME, place ahead NAME, or place green|orange|red|target: the car stands
+	// still at that point, on that object, 5 m ahead of it and across its path, or on the nearest
+	// shown mission zone of that kind (target: the mission's end).
 	public static void Place(string where)
 	{
 		string[] p = where.Split(' ');
 		int kind = where == "target" ? 99 : System.Array.IndexOf(new[] { "red", "green", "orange" }, where);
 		Vector3 at;
-		if (p.Length == 3)
+		Transform ahead = p[0] == "ahead" ? Named(where.Substring(5).Trim()).transform : null;
+		if (ahead != null)
+			at = ahead.position + ahead.forward * 5f;
+		else if (p.Length == 3)
 			at = new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture));
 		else if (kind < 0)
 			at = Named(where).transform.position;
@@ -62,7 +66,7 @@ public static class Events
 				.OrderBy(z => Vector3.Distance(z.MissionZone.transform.position, car)).First();
 			at = zone.MissionZone.transform.position - new Vector3(0f, 7f, 0f); // zones stand 7 m above their spot
 		}
-		Car.SetPosition(at, Quaternion.Euler(0f, Car.transform.eulerAngles.y, 0f));
+		Car.SetPosition(at, Quaternion.Euler(0f, ahead != null ? ahead.eulerAngles.y + 90f : Car.transform.eulerAngles.y, 0f));
 		Game.Frames(1);
 	}
 
