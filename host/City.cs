@@ -321,7 +321,8 @@ public static class City
 		ArrowWaypointMapping arrow = old.gameObject.AddComponent<ArrowWaypointMapping>();
 		for (int i = 0; i < 4; i++)
 		{
-			rcs.possibleSpawns.Add(B.Obj("CollectableSpot", old, P(-150f + 150f * i, 75f)).transform);
+			// Halfway between crossings: a pickup on a mission zone's crossing would enter the zone too.
+			rcs.possibleSpawns.Add(B.Obj("CollectableSpot", old, P(-75f + 150f * i, 75f)).transform);
 			arrow.ArrowWaypoint.Add(B.Obj(i == 3 ? "Waypoint_RO" : "ArrowWaypoint", old, P(-450f + 300f * i, 0f)).transform);
 		}
 	}
@@ -371,7 +372,10 @@ public static class City
 		sm.TotalScoreLabel = B.Label("TotalReward", top);
 		sm.TotalScoreLabel.gameObject.AddComponent<TweenPosition>().duration = 1f;
 		foreach (UILabel l in new UILabel[] { sm.LastStuntLabel, sm.ComboLabel, sm.TotalScoreLabel }) l.gameObject.SetActive(false);
-		B.Label("LerpCounter", top).gameObject.AddComponent<lerpTest>();
+		// It counts up when the pointer hovers over it, which needs a collider.
+		GameObject lerp = B.Label("LerpCounter", top).gameObject;
+		lerp.AddComponent<lerpTest>();
+		lerp.AddComponent<BoxCollider>();
 
 		// Camera, sirens and recovery on the right; the drag area turns the camera.
 		Transform right = Find("RightDock_MainGame");

@@ -40,6 +40,7 @@ public static class Game
 		case "frames": Frames(a.Length > 1 ? int.Parse(a[1]) : 1); break;
 		case "tap": Send(Tappable(rest), "OnPress", true, "OnClick", null, "OnPress", false); break;
 		case "press": Send(Tappable(rest), "OnPress", true); break;
+		case "hover": Send(Tappable(rest), "OnHover", true); break;
 		case "release": Send(Tappable(rest), "OnDragEnd", null, "OnPress", false); break;
 		case "drag": // the finger stays down until "release NAME"
 			Vector2 d = new Vector2(float.Parse(a[a.Length - 2]), float.Parse(a[a.Length - 1]));

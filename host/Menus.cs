@@ -62,7 +62,7 @@ public static class Menus
 
 		MenuCamera(root);
 		ScreenManager sm = B.Add<ScreenManager>("ScreenManager", root);
-		sm.AICamera = B.Obj("AICamera", sm.transform, false);
+		sm.AICamera = B.Panel("AICamera", sm.transform);
 		sm.AICamera.AddComponent<Camera>();
 		PreloadManager pl = B.Add<PreloadManager>("PreloadManager", root);
 		foreach (string n in new[] { "PreloadVehicles", "PreloadEffects", "PreloadGarage", "PreloadInterface" })
@@ -271,6 +271,7 @@ public static class Menus
 
 	static void Scrollers(Transform parent, UIDraggableCamera cam)
 	{
+		cam.scale = new Vector2(1f, 0f); // the list is one row: its camera moves only sideways
 		ClickableScroller s = B.Button<ClickableScroller>("ScrollLeft", parent, "<");
 		s.DraggableCamera = cam;
 		s.IsLeft = true;
