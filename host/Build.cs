@@ -29,9 +29,9 @@ public static class B
 		return go;
 	}
 
-	public static T Add<T>(string name, Transform parent, bool active = true) where T : Component
+	public static T Add<T>(string name, Transform parent) where T : Component
 	{
-		return Obj(name, parent, active).AddComponent<T>();
+		return Obj(name, parent).AddComponent<T>();
 	}
 
 	public static GameObject Panel(string name, Transform parent, bool active = false)
@@ -50,9 +50,9 @@ public static class B
 	}
 
 	// A tappable object: a widget with a collider, as NGUI buttons are.
-	public static GameObject Button(string name, Transform parent, bool active = true)
+	public static GameObject Button(string name, Transform parent)
 	{
-		GameObject go = Obj(name, parent, active);
+		GameObject go = Obj(name, parent);
 		go.AddComponent<UISprite>();
 		go.AddComponent<BoxCollider>();
 		return go;
@@ -66,15 +66,12 @@ public static class B
 		return go.AddComponent<T>();
 	}
 
-	// A slide-in tween with its SetPositionTween, as the docks and popups have.
-	public static TweenPosition Tween(GameObject go, float duration = 0.3f, bool autoPlay = true)
+	// A slide-in tween with its SetPositionTween on a panel, as the docks and mission bars have.
+	public static TweenPosition Tween(GameObject panel)
 	{
-		if (go.GetComponent<UIWidget>() == null) go.AddComponent<UIWidget>();
-		TweenPosition t = go.GetComponent<TweenPosition>() ?? go.AddComponent<TweenPosition>();
-		t.duration = duration;
-		SetPositionTween s = go.GetComponent<SetPositionTween>() ?? go.AddComponent<SetPositionTween>();
-		s.MovementX = 100f;
-		s.AutoPlayTween = autoPlay;
+		TweenPosition t = panel.AddComponent<TweenPosition>();
+		t.duration = 0.3f;
+		panel.AddComponent<SetPositionTween>().MovementX = 100f;
 		return t;
 	}
 
@@ -83,49 +80,26 @@ public static class B
 		return Obj(name, Prefabs);
 	}
 
-	// Fills every inspector field of c that is still empty, as a scene would: a GameObject field
-	// gets an inactive panel of that name; a UITweener field a tween on the panel whose name its
-	// own name begins with (HelpScreenTween on HelpScreen); any other component field a child of
-	// that name with the component; a list of components or objects listCount entries; a list of
-	// colours three colours.
-	public static void Wire(Component c, int listCount = 3, Transform under = null)
+	// Fills every inspector field of c that is still empty, as a scene would: a UITweener field
+	// gets a tween on the dock panel of its name less "_Tween" (TopDock_Root_Tween on TopDock_Root);
+	// any other component field a child of that name with the component; a list of components
+	// listCount entries.
+	public static void Wire(Component c, int listCount = 3)
 	{
-		Transform parent = under ?? c.transform;
-		FieldInfo[] fields = c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
-		foreach (FieldInfo f in fields)
-		{
-			if (f.FieldType == typeof(GameObject) && f.GetValue(c) as GameObject == null)
-				f.SetValue(c, Panel(f.Name, parent));
-		}
-		foreach (FieldInfo f in fields)
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
 			Type t = f.FieldType;
 			object v = f.GetValue(c);
 			if (typeof(UITweener).IsAssignableFrom(t) && v as UnityEngine.Object == null)
-				f.SetValue(c, Tween(TweenHolder(c, fields, f.Name, parent)));
+				f.SetValue(c, Tween((GameObject)c.GetType().GetField(f.Name.Replace("_Tween", "")).GetValue(c)));
 			else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && v as UnityEngine.Object == null)
-				f.SetValue(c, Obj(f.Name, parent).AddComponent(t));
+				f.SetValue(c, Obj(f.Name, c.transform).AddComponent(t));
 			else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && v is IList list && list.Count == 0)
 			{
 				Type e = t.GetGenericArguments()[0];
-				for (int i = 0; i < (e == typeof(Color) ? 3 : listCount); i++)
-				{
-					if (e == typeof(Color)) list.Add(new Color(i * 0.3f, 1f - i * 0.3f, 0.2f));
-					else if (e == typeof(GameObject)) list.Add(Obj(f.Name + i, parent, false));
-					else if (typeof(Component).IsAssignableFrom(e) && !e.IsAbstract) list.Add(Obj(f.Name + i, parent).AddComponent(e));
-				}
+				if (typeof(Component).IsAssignableFrom(e) && !e.IsAbstract)
+					for (int i = 0; i < listCount; i++) list.Add(Obj(f.Name + i, c.transform).AddComponent(e));
 			}
 		}
-	}
-
-	static GameObject TweenHolder(Component c, FieldInfo[] fields, string tweenName, Transform parent)
-	{
-		string stem = tweenName.Replace("_Tween", "").Replace("TweenLast", "").Replace("Tween", "");
-		foreach (FieldInfo f in fields)
-		{
-			GameObject go = f.GetValue(c) as GameObject;
-			if (f.FieldType == typeof(GameObject) && go != null && f.Name.StartsWith(stem)) return go;
-		}
-		return Obj(tweenName, parent);
 	}
 }

@@ -71,7 +71,7 @@ public static class Game
 	{
 		Dictionary<string, KeyCode> alias = new Dictionary<string, KeyCode> {
 			{ "up", KeyCode.UpArrow }, { "down", KeyCode.DownArrow }, { "left", KeyCode.LeftArrow },
-			{ "right", KeyCode.RightArrow }, { "esc", KeyCode.Escape } };
+			{ "right", KeyCode.RightArrow } };
 		return alias.ContainsKey(name.ToLower()) ? alias[name.ToLower()] : (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
 	}
 

@@ -72,11 +72,11 @@ public static class Menus
 		Transform ui = B.Obj("UI", root).transform;
 		TopDock(ui);
 		BottomDock(ui, vt, ut);
-		LeftDock(ui, pm);
+		LeftDock(ui);
 		RightDock(ui, pm);
 		Popups(ui);
 		TutorialManager tut = B.Add<TutorialManager>("TutorialManager", ui);
-		tut.TutorialTween = Popup("TutorialOverlay", tut.transform, 0.3f);
+		tut.TutorialTween = Popup("TutorialOverlay", tut.transform);
 		tut.TutorialOverlay = tut.TutorialTween.gameObject;
 		Transform to = tut.TutorialOverlay.transform;
 		tut.TutorialTitle = B.Label("TutorialTitle", to);
@@ -280,7 +280,7 @@ public static class Menus
 		s.IsRight = true;
 	}
 
-	static void LeftDock(Transform ui, PropertyManager pm)
+	static void LeftDock(Transform ui)
 	{
 		LeftDockManager left = B.Add<LeftDockManager>("LeftDockManager", ui);
 		// The purchase and upgrade screens share one panel: its stat bars and its main-menu/back
@@ -392,7 +392,7 @@ public static class Menus
 	{
 		HelpScreenManager help = B.Add<HelpScreenManager>("HelpScreenManager", ui);
 		Transform h = help.transform;
-		help.HelpScreenTween = Popup("HelpScreen", h, 0.3f);
+		help.HelpScreenTween = Popup("HelpScreen", h);
 		help.HelpScreen = help.HelpScreenTween.gameObject;
 		Transform p = help.HelpScreen.transform;
 		help.TitleLabel = B.Label("HelpTitle", p);
@@ -402,7 +402,7 @@ public static class Menus
 
 		// Notices: fade in (SmallPopTween), stay a while (SmallPopTweenLast), then hide; the
 		// manager pops the next queued one when the last tween ends.
-		help.SmallPopTween = Popup("SmallPopNotify", h, 0.3f);
+		help.SmallPopTween = Popup("SmallPopNotify", h);
 		help.SmallPopNotify = help.SmallPopTween.gameObject;
 		help.SmallPopTitle = B.Label("SmallPopTitle", help.SmallPopNotify.transform);
 		help.SmallPopMessage = B.Label("SmallPopMessage", help.SmallPopNotify.transform);
@@ -413,7 +413,7 @@ public static class Menus
 		help.SmallPopTween.AddOnFinished(new EventDelegate(() => { last.ResetToBeginning(); last.PlayForward(); }));
 		last.AddOnFinished(new EventDelegate(help.SmallPopNotify.AddComponent<HideOnFinish>().CallHide));
 
-		help.AfterAdvertTween = Popup("AfterAdvertNotify", h, 0.3f);
+		help.AfterAdvertTween = Popup("AfterAdvertNotify", h);
 		help.AfterAdvertNotify = help.AfterAdvertTween.gameObject;
 		p = help.AfterAdvertNotify.transform;
 		help.AfterAdvertTitle = B.Label("AfterAdvertTitle", p);
@@ -422,14 +422,14 @@ public static class Menus
 		help.AfterAdvertUpgradesButton = Cmd("EndDriveVehicleUpgrade", p, "Go to upgrades");
 		help.AfterAdvertUpgradesButton.SetActive(false);
 
-		help.VehicleFlippedTween = Popup("VehicleFlippedNotify", h, 0.3f);
+		help.VehicleFlippedTween = Popup("VehicleFlippedNotify", h);
 		help.VehicleFlippedNotify = help.VehicleFlippedTween.gameObject;
 		p = help.VehicleFlippedNotify.transform;
 		B.Label("FlippedTitle", p, "Vehicle flipped!");
 		B.Button<IngameButtonHandler>("RecoverVehicle", p, "Recover (800 CR)").Command = "RecoverVehicle";
 		Cmd("EndDrive", p, "Return to garage");
 
-		help.EndScreenTween = Popup("EndScreen", h, 0.3f);
+		help.EndScreenTween = Popup("EndScreen", h);
 		help.EndScreen = help.EndScreenTween.gameObject;
 		p = help.EndScreen.transform;
 		B.Label("EndScreenTitle", p, "Vehicle wrecked!");
@@ -438,7 +438,7 @@ public static class Menus
 		Cmd("EndDriveVehiclePurchase", p, "Vehicles");
 		Cmd("EndDriveVehicleUpgrade", p, "Upgrades");
 
-		help.PauseScreenTween = Popup("PauseScreen", h, 0.3f);
+		help.PauseScreenTween = Popup("PauseScreen", h);
 		help.PauseScreen = help.PauseScreenTween.gameObject;
 		p = help.PauseScreen.transform;
 		B.Label("PauseTitle", p, "Paused");
@@ -472,10 +472,10 @@ public static class Menus
 	}
 
 	// A popup panel with its fade tween (no SetPositionTween: the managers drive these tweens).
-	static UITweener Popup(string name, Transform parent, float duration)
+	static UITweener Popup(string name, Transform parent)
 	{
 		TweenPosition t = B.Panel(name, parent).AddComponent<TweenPosition>();
-		t.duration = duration;
+		t.duration = 0.3f;
 		return t;
 	}
 
