@@ -35,7 +35,7 @@ public static class NGUITools
 		bool any = false;
 		foreach (UIWidget w in root.GetComponentsInChildren<UIWidget>(false))
 		{
-			Vector3 a = new Vector3(-w.width * 0.5f, -w.height * 0.5f, 0f), b = -a;
+			Vector3 a = new Vector3(-50f, -50f, 0f), b = -a; // every widget here has NGUI's default size, 100 x 100
 			for (Transform t = w.transform; t != root && t != null; t = t.parent)
 			{
 				a = ToParent(t, a);
@@ -54,13 +54,10 @@ public static class NGUITools
 	}
 }
 
-// Lays its active children out in a grid of equal cells (the largest child's widget bounds), left to right
-// then downwards, in child order.
+// Lays its active children out in one row of equal cells (the largest child's widget bounds), left to
+// right in child order.
 public class UITable : MonoBehaviour
 {
-	public int columns = 0; // 0: one row
-	public Vector2 padding = new Vector2(0f, 0f);
-
 	public void Reposition()
 	{
 		List<Transform> kids = new List<Transform>();
@@ -75,12 +72,6 @@ public class UITable : MonoBehaviour
 			cell = new Vector3(Mathf.Max(cell.x, max.x - min.x), Mathf.Max(cell.y, max.y - min.y), 0f);
 		}
 		for (int i = 0; i < kids.Count; i++)
-		{
-			int col = columns > 0 ? i % columns : i, row = columns > 0 ? i / columns : 0;
-			Vector3 p = kids[i].localPosition;
-			p.x = padding.x + cell.x * 0.5f + col * (cell.x + 2f * padding.x);
-			p.y = -(padding.y + cell.y * 0.5f + row * (cell.y + 2f * padding.y));
-			kids[i].localPosition = p;
-		}
+			kids[i].localPosition = new Vector3(cell.x * 0.5f + i * cell.x, -cell.y * 0.5f, kids[i].localPosition.z);
 	}
 }

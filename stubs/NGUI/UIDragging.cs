@@ -5,7 +5,6 @@ using UnityEngine;
 public class UIDraggableCamera : MonoBehaviour
 {
 	public Vector2 scale = new Vector2(1f, 1f);
-	public float scrollWheelFactor = 200f;
 	public bool DragLocked;
 
 	public void Drag(Vector2 delta)
@@ -14,11 +13,12 @@ public class UIDraggableCamera : MonoBehaviour
 		Move(-delta.x * scale.x, -delta.y * scale.y);
 	}
 
-	// A positive delta moves the view back along scale (left, as the list's left scroll button does).
+	// A positive delta moves the view back along scale (left, as the list's left scroll button does),
+	// by NGUI's default scroll-wheel factor of 200.
 	public void Scroll(float delta)
 	{
 		if (!enabled || !gameObject.activeInHierarchy) return;
-		Move(-delta * scrollWheelFactor * scale.x, -delta * scrollWheelFactor * scale.y);
+		Move(-delta * 200f * scale.x, -delta * 200f * scale.y);
 	}
 
 	void Move(float dx, float dy)

@@ -15,8 +15,6 @@ public class EventDelegate
 public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 1f;
-	// NGUI default: tweens use real frame time, so they also run while Time.timeScale is 0 (pause screen).
-	public bool ignoreTimeScale = true;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	float mFactor = 0f;
@@ -29,8 +27,8 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
-		float delta = ignoreTimeScale ? EngineHost.FrameTime : Time.deltaTime;
-		mFactor += amountPerDelta * delta;
+		// NGUI's default: tweens use real frame time, so they also run while Time.timeScale is 0 (pause screen).
+		mFactor += amountPerDelta * EngineHost.FrameTime;
 		if (duration == 0f || mFactor > 1f || mFactor < 0f)
 		{
 			mFactor = Mathf.Clamp01(mFactor);

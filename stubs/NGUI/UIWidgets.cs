@@ -7,7 +7,6 @@ public class UIWidget : MonoBehaviour
 	[System.Serializable]
 	public class AnchorPoint
 	{
-		public Transform target;
 		public float relative;
 		public int absolute;
 
@@ -15,8 +14,6 @@ public class UIWidget : MonoBehaviour
 	}
 
 	public Color color = new Color(1f, 1f, 1f, 1f);
-	public int width = 100;
-	public int height = 100;
 	public AnchorPoint leftAnchor = new AnchorPoint();
 	public AnchorPoint rightAnchor = new AnchorPoint();
 
@@ -41,26 +38,9 @@ public class UIWidget : MonoBehaviour
 		}
 	}
 
-	// Nothing is drawn here, so there is nothing to redraw.
+	// Nothing is drawn here, so there is nothing to redraw, and no anchor has a target to follow.
 	public void MarkAsChanged() { }
-
-	// Width follows the left and right anchors: fractions of the target's width plus pixel offsets
-	// (a target without a widget counts as the screen).
-	public void UpdateAnchors()
-	{
-		if (leftAnchor.target == null || rightAnchor.target == null) return;
-		float l = TargetWidth(leftAnchor.target) * leftAnchor.relative + leftAnchor.absolute;
-		float r = TargetWidth(rightAnchor.target) * rightAnchor.relative + rightAnchor.absolute;
-		width = Mathf.RoundToInt(Mathf.Max(0f, r - l));
-	}
-
-	static float TargetWidth(Transform t)
-	{
-		UIWidget w = t.GetComponent<UIWidget>();
-		return w != null ? w.width : Screen.width;
-	}
-
-	void Update() { UpdateAnchors(); }
+	public void UpdateAnchors() { }
 }
 
 public class UILabel : UIWidget

@@ -191,9 +191,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rng = new System.Random(0);
-		static int _seed;
-		// For the host: setting the seed restarts the sequence, so a run can be repeated.
-		public static int seed { get { return _seed; } set { _seed = value; rng = new System.Random(value); } }
 		// Max exclusive; answers min when the range is empty, like Unity.
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		// Both ends inclusive.

@@ -27,18 +27,16 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public int width, height;
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
 	public class Material : Object
 	{
-		public Shader shader;
 		public Texture mainTexture;
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 
-		public Material(Shader shader) { this.shader = shader; }
+		public Material(Shader shader) { }
 		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
 	}
@@ -61,10 +59,9 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		Vector3[] points = new Vector3[0];
-		public float startWidth, endWidth;
 		public void SetVertexCount(int count) { System.Array.Resize(ref points, count); }
 		public void SetPosition(int index, Vector3 position) { points[index] = position; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+		public void SetWidth(float start, float end) { }
 	}
 
 	public class Mesh : Object

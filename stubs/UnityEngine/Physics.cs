@@ -93,9 +93,9 @@ namespace UnityEngine
 	{
 		public float radius = 0.5f, mass = 1, motorTorque, brakeTorque;
 		public WheelFrictionCurve forwardFriction, sidewaysFriction;
-		// Ground contact (isGrounded) and slip (forward/sidewaysSlipValue) are driven by the host and the vehicle stand-in; the surface is the nearest solid collider below the wheel, and without one the wheel is airborne.
+		// Ground contact (isGrounded) and sideways slip (sidewaysSlipValue) are driven by the host; the surface is the nearest solid collider below the wheel, and without one the wheel is airborne.
 		bool contact = true;
-		public float forwardSlipValue, sidewaysSlipValue;
+		public float sidewaysSlipValue;
 
 		public bool isGrounded { get { RaycastHit h; return contact && Ground(out h); } set { contact = value; } }
 
@@ -113,7 +113,6 @@ namespace UnityEngine
 			Rigidbody rb = attachedRigidbody;
 			hit.collider = h.collider;
 			hit.point = h.point;
-			hit.forwardSlip = forwardSlipValue;
 			hit.sidewaysSlip = sidewaysSlipValue;
 			// The body's weight shared by its wheels.
 			hit.force = rb != null ? rb.mass * 9.81f / rb.GetComponentsInChildren<WheelCollider>(true).Length : 0;
