@@ -47,9 +47,10 @@ public static class City
 	{
 		GameObject car = B.Obj(name, parent);
 		car.AddComponent<Rigidbody>().mass = 1200f;
-		// The body clears the ground: the wheels alone touch it.
+		// The body clears the ground (the wheels alone touch it) and takes the AI's obstacle rays,
+		// which it casts 0.5 m up.
 		BoxCollider box = car.AddComponent<BoxCollider>();
-		box.center = new Vector3(0f, 1.2f, 0f);
+		box.center = new Vector3(0f, 0.9f, 0f);
 		box.size = new Vector3(2f, 1.2f, 4.5f);
 		car.AddComponent<MeshRenderer>().material = Mat(name);
 		car.AddComponent<CarControl>();
@@ -90,7 +91,8 @@ public static class City
 		h.DriveCamera = B.Obj("DriveCamera", car.transform, false);
 		VehCameraControl cam = B.Add<VehCameraControl>("ChaseCamera", h.DriveCamera.transform);
 		cam.gameObject.AddComponent<Camera>();
-		cam.Target = car.transform;
+		// A mount without a rigidbody: VehCameraControl looks at its target only then.
+		cam.Target = B.Obj("ChaseCamTarget", car.transform).transform;
 		cam.InternalCam = B.Obj("CockpitCam", car.transform, new Vector3(-0.4f, 1.5f, 0.3f)).transform;
 		h.SirenAudio = B.Add<AudioSource>("SirenAudio", car.transform);
 		h.BrakelightLensFlares.Add(Flare("BrakeLightL", car.transform, new Vector3(-0.7f, 1f, -2.3f), 0f));
@@ -319,7 +321,8 @@ public static class City
 		ArrowWaypointMapping arrow = old.gameObject.AddComponent<ArrowWaypointMapping>();
 		for (int i = 0; i < 4; i++)
 		{
-			rcs.possibleSpawns.Add(B.Obj("CollectableSpot", old, P(-150f + 150f * i, 75f)).transform);
+			// Halfway between crossings: a pickup on a mission zone's crossing would enter the zone too.
+			rcs.possibleSpawns.Add(B.Obj("CollectableSpot", old, P(-75f + 150f * i, 75f)).transform);
 			arrow.ArrowWaypoint.Add(B.Obj(i == 3 ? "Waypoint_RO" : "ArrowWaypoint", old, P(-450f + 300f * i, 0f)).transform);
 		}
 	}
@@ -369,7 +372,10 @@ public static class City
 		sm.TotalScoreLabel = B.Label("TotalReward", top);
 		sm.TotalScoreLabel.gameObject.AddComponent<TweenPosition>().duration = 1f;
 		foreach (UILabel l in new UILabel[] { sm.LastStuntLabel, sm.ComboLabel, sm.TotalScoreLabel }) l.gameObject.SetActive(false);
-		B.Label("LerpCounter", top).gameObject.AddComponent<lerpTest>();
+		// It counts up when the pointer hovers over it, which needs a collider.
+		GameObject lerp = B.Label("LerpCounter", top).gameObject;
+		lerp.AddComponent<lerpTest>();
+		lerp.AddComponent<BoxCollider>();
 
 		// Camera, sirens and recovery on the right; the drag area turns the camera.
 		Transform right = Find("RightDock_MainGame");

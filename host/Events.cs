@@ -11,7 +11,7 @@ public static class Events
 	// crash SPEED [NAME]: the car hits the named object (a wall when none is named) at SPEED m/s.
 	public static void Crash(float speed, string into)
 	{
-		GameObject other = into == "" ? new GameObject("Wall") : EngineHost.Find(into, false);
+		GameObject other = into == "" ? new GameObject("Wall") : Named(into);
 		if (into == "") other.AddComponent<BoxCollider>();
 		EngineHost.Collide(Car.gameObject, other, Car.transform.forward * speed);
 		if (into == "") Object.Destroy(other);
@@ -43,17 +43,21 @@ public static class Events
 		Wheels(true, true, 0f);
 	}
 
-	// place X Y Z, place NAME, or place green|orange|red|target: the car stands still at that point,
-	// on that object, or on the nearest shown mission zone of that kind (target: the mission's end).
+	// place X Y Z, place NAME, place ahead NAME, or place green|orange|red|target: the car stands
+	// still at that point, on that object, 5 m ahead of it and across its path, or on the nearest
+	// shown mission zone of that kind (target: the mission's end).
 	public static void Place(string where)
 	{
 		string[] p = where.Split(' ');
 		int kind = where == "target" ? 99 : System.Array.IndexOf(new[] { "red", "green", "orange" }, where);
 		Vector3 at;
-		if (p.Length == 3)
+		Transform ahead = p[0] == "ahead" ? Named(where.Substring(5).Trim()).transform : null;
+		if (ahead != null)
+			at = ahead.position + ahead.forward * 5f;
+		else if (p.Length == 3)
 			at = new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture));
 		else if (kind < 0)
-			at = EngineHost.Find(where, false).transform.position;
+			at = Named(where).transform.position;
 		else
 		{
 			Vector3 car = Car.transform.position;
@@ -62,7 +66,15 @@ public static class Events
 				.OrderBy(z => Vector3.Distance(z.MissionZone.transform.position, car)).First();
 			at = zone.MissionZone.transform.position - new Vector3(0f, 7f, 0f); // zones stand 7 m above their spot
 		}
-		Car.SetPosition(at, Quaternion.Euler(0f, Car.transform.eulerAngles.y, 0f));
+		Car.SetPosition(at, Quaternion.Euler(0f, ahead != null ? ahead.eulerAngles.y + 90f : Car.transform.eulerAngles.y, 0f));
 		Game.Frames(1);
+	}
+
+	// An active object of that name; a typo is told, as a tap's is, and the session goes on.
+	static GameObject Named(string name)
+	{
+		GameObject go = EngineHost.Find(name, false);
+		if (go == null) throw new System.InvalidOperationException("nothing named " + name);
+		return go;
 	}
 }

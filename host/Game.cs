@@ -40,10 +40,11 @@ public static class Game
 		case "frames": Frames(a.Length > 1 ? int.Parse(a[1]) : 1); break;
 		case "tap": Send(Tappable(rest), "OnPress", true, "OnClick", null, "OnPress", false); break;
 		case "press": Send(Tappable(rest), "OnPress", true); break;
-		case "release": Send(Tappable(rest), "OnPress", false); break;
-		case "drag":
+		case "hover": Send(Tappable(rest), "OnHover", true); break;
+		case "release": Send(Tappable(rest), "OnDragEnd", null, "OnPress", false); break;
+		case "drag": // the finger stays down until "release NAME"
 			Vector2 d = new Vector2(float.Parse(a[a.Length - 2]), float.Parse(a[a.Length - 1]));
-			Send(Tappable(string.Join(" ", a, 1, a.Length - 3)), "OnDrag", d); break;
+			Send(Tappable(string.Join(" ", a, 1, a.Length - 3)), "OnDragStart", null, "OnDrag", d); break;
 		case "slide": // slide FROM > TO: a finger moving from one button onto another
 			string[] ft = rest.Split('>');
 			GameObject from = Tappable(ft[0].Trim()), to = Tappable(ft[1].Trim());
@@ -70,7 +71,7 @@ public static class Game
 	{
 		Dictionary<string, KeyCode> alias = new Dictionary<string, KeyCode> {
 			{ "up", KeyCode.UpArrow }, { "down", KeyCode.DownArrow }, { "left", KeyCode.LeftArrow },
-			{ "right", KeyCode.RightArrow }, { "esc", KeyCode.Escape } };
+			{ "right", KeyCode.RightArrow } };
 		return alias.ContainsKey(name.ToLower()) ? alias[name.ToLower()] : (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
 	}
 
