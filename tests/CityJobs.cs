@@ -35,8 +35,15 @@ public class CityJobs : Session
 		Assert.InRange(Car.transform.eulerAngles.y, 91f, 180f); // turned right from the start's 90 degrees
 		string s = Tap("ToggleSirenLights");
 		Assert.Contains("No siren equipped!", s);
+		VehCameraControl cam = VehicleSetupManager.Instance.CurrentCarHandler.DriveCamera.GetComponentInChildren<VehCameraControl>();
+		Assert.True(Vector3.Dot(cam.transform.forward, (Car.transform.position - cam.transform.position).normalized) > 0.9f); // the chase view looks at the car
 		s = Tap("HideAfterUnitAdMsg", "NextCamera");
-		Game.Run("drag CameraDrag 40 0");
+		Assert.Equal(cam.InternalCam.position, cam.transform.position); // the cockpit view
+		float ahead = (cam.transform.eulerAngles.y - Car.transform.eulerAngles.y + 540f) % 360f;
+		Game.Run("drag CameraDrag 60 0");
+		Game.Frames(20);
+		Assert.InRange((cam.transform.eulerAngles.y - Car.transform.eulerAngles.y + 540f) % 360f - ahead, 25f, 35f); // turned, and held while the finger is down
+		Game.Run("release CameraDrag");
 		Game.Run("place 0 -20 3000");
 		Game.Frames(2);
 		Assert.Contains("Out of bounds!", Game.Screen());
@@ -180,8 +187,6 @@ public class CityJobs : Session
 		Game.Frames(2);
 		Assert.Equal(0, TrafficManager.Instance.CurActiveTraffic);
 	}
-
-	static GameObject[] Traffic() { return EngineHost.AllObjects().Where(g => g.activeInHierarchy && g.name.StartsWith("Traffic") && g.name.EndsWith("(Clone)")).ToArray(); }
 
 	[Fact]
 	public void Damage_CrashesWearTheCar_AWreckEndsTheDriveWithItsCredits_AutoRepairKeepsItWhole()

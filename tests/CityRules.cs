@@ -27,6 +27,18 @@ public class MissionRules : Session
 	}
 
 	[Fact]
+	public void Chase_PassesWhenTheFleeCarIsBlocked()
+	{
+		Driving();
+		Game.Run("place orange");
+		Tap("IngameMissionBrief", "CloseIngameTutorial");
+		Game.Run("place ahead FleeCar(Clone)");
+		Game.Frames(50);
+		Assert.Contains("Mission Passed (Police Chase)", Game.Screen());
+		Assert.Equal(100f, VehicleSetupManager.Instance.CurrentCarHandler.CarDamageScript.GetCurHealth()); // blocked, not rammed
+	}
+
+	[Fact]
 	public void MissionFails_SuspectAway_ChaseOver240Seconds_AndLeavingTheStreets()
 	{
 		Driving();
@@ -80,8 +92,6 @@ public class TrafficRules : Session
 		Game.Frames(1);
 		Assert.DoesNotContain(cars, g => g == null); // hidden for reuse, not destroyed
 	}
-
-	static GameObject[] Traffic() { return EngineHost.AllObjects().Where(g => g.activeInHierarchy && g.name.StartsWith("Traffic") && g.name.EndsWith("(Clone)")).ToArray(); }
 }
 
 public class StuntRules : Session

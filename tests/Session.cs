@@ -2,6 +2,7 @@
 // typed commands; a script exception anywhere fails the test.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -54,6 +55,9 @@ public abstract class Session : IDisposable
 
 	// The panels that are up: the screen's first line.
 	protected static string Up() { return Game.Screen().Split('\n')[0]; }
+
+	// The traffic cars out on the streets.
+	protected static GameObject[] Traffic() { return EngineHost.AllObjects().Where(g => g.activeInHierarchy && g.name.StartsWith("Traffic") && g.name.EndsWith("(Clone)")).ToArray(); }
 
 	protected GameObject Car { get { return VehicleSetupManager.Instance.CurrentCarHandler.gameObject; } }
 
