@@ -116,7 +116,7 @@ public class PropertyManager : MonoBehaviour
 		int LastAppLaunchTimestamp = LoadLastAppLaunchDate();
 		
 		System.DateTime LastDate = new System.DateTime(1970,1,1,0,0,0,System.DateTimeKind.Utc);
-		LastDate = LastDate.AddSeconds(LastAppLaunchTimestamp).ToLocalTime();
+		LastDate = LastDate.AddSeconds(LastAppLaunchTimestamp);
     	
     	System.DateTime NowDate = System.DateTime.UtcNow;
     	

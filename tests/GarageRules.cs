@@ -138,6 +138,30 @@ public class PropertyRules : Session
 		if (message != null) Assert.Contains(message, Game.Screen());
 	}
 
+	// Both dates are UTC: a zone on another date than UTC's must not pay every start.
+	[Fact]
+	public void PlayOfTheDay_InAZoneOnAnotherDate_PaysOncePerUtcDay()
+	{
+		string tz = System.Environment.GetEnvironmentVariable("TZ");
+		System.Environment.SetEnvironmentVariable("TZ", System.DateTime.UtcNow.Hour >= 12 ? "Etc/GMT-14" : "Etc/GMT+12");
+		System.TimeZoneInfo.ClearCachedData();
+		try
+		{
+			Start();
+			Restart();
+			Assert.Equal(0, CreditsManager.Instance.GetCreditBalance());
+			PlayerPrefs.SetInt("LastLaunchTimestamp", PropertyManager.Instance.GetNowTimestamp() - 25 * 3600);
+			Restart();
+			Assert.Equal(3000, CreditsManager.Instance.GetCreditBalance());
+			Assert.Contains("You missed your play of the day bonus yesterday!", Game.Screen());
+		}
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("TZ", tz);
+			System.TimeZoneInfo.ClearCachedData();
+		}
+	}
+
 	[Fact]
 	public void SecondaryPause_RestoresThePauseBeforeIt()
 	{
