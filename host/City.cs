@@ -91,8 +91,7 @@ public static class City
 		h.DriveCamera = B.Obj("DriveCamera", car.transform, false);
 		VehCameraControl cam = B.Add<VehCameraControl>("ChaseCamera", h.DriveCamera.transform);
 		cam.gameObject.AddComponent<Camera>();
-		// A mount without a rigidbody: VehCameraControl looks at its target only then.
-		cam.Target = B.Obj("ChaseCamTarget", car.transform).transform;
+		cam.Target = car.transform;
 		cam.InternalCam = B.Obj("CockpitCam", car.transform, new Vector3(-0.4f, 1.5f, 0.3f)).transform;
 		h.SirenAudio = B.Add<AudioSource>("SirenAudio", car.transform);
 		h.BrakelightLensFlares.Add(Flare("BrakeLightL", car.transform, new Vector3(-0.7f, 1f, -2.3f), 0f));
@@ -135,8 +134,6 @@ public static class City
 		CarControl cc = car.GetComponent<CarControl>();
 		cc.TopSpeed = topSpeed;
 		NavMeshAgent agent = car.AddComponent<NavMeshAgent>();
-		// AIHandler divides by the agent speed for its pedal input; 1 keeps it within -1..1.
-		agent.speed = 1f;
 		AIHandler ai = car.AddComponent<AIHandler>();
 		ai.NavAgent = agent;
 		ai.AIBehaviour = AIHandler.AITypes.FleePlayer;

@@ -21,6 +21,7 @@ public void UpdateValues(float Health)
 
     TargetHealth = Health;
 
+    StopAllCoroutines();
     StartCoroutine(LerpHealthBar((Health <= CacheHealth)));
 }
 

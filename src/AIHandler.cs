@@ -197,7 +197,7 @@ void Update()
 
             if(HealthPercentage <= 0.3f)
             {
-                if(HealthPercentage < 0.3f && !SmokeActive)
+                if(HealthPercentage < 0.3f && !SmokeActive && !FireActive)
                 {
                     SmokeActive = true;
                     SmokeParticles.SetActive(true);
@@ -233,6 +233,7 @@ void Update()
 
             NavAgent.updatePosition = false;
             NavAgent.updateRotation = false;
+            NavAgent.nextPosition = transform.position;
 
             NavMeshHit NavHit;
             RaycastHit HitData;
@@ -430,7 +431,7 @@ void Update()
                     LastReverseTime += Time.deltaTime;
                     ExtraReverseTime = 0f;
 
-                    Acceleration = ((NavAgent.desiredVelocity.magnitude/NavAgent.speed)*(1.1f - Mathf.Abs(DesiredSteering+DesiredSteering)/2));
+                    Acceleration = (NavAgent.desiredVelocity.magnitude*(1.1f - Mathf.Abs(DesiredSteering+DesiredSteering)/2));
                 }
                 else
                 {

@@ -66,9 +66,9 @@ void Update() {
       WaypointInfo.Add(distance, id);
     }
 		
-		// Only the return waypoint is exempt. While the car stays within 50 units, the same id is
-		// inserted again each frame.
-		if (distance < 50 && !ReturnOnly) {
+		// Only the return waypoint is exempt. While the car stays within 50 units, the id is
+		// inserted only once, so the waypoint passed before it is still remembered.
+		if (distance < 50 && !ReturnOnly && (LastVisitedWaypoints.Count == 0 || LastVisitedWaypoints[0] != id)) {
 			LastVisitedWaypoints.Insert(0, id);
 			// For example, [4,7] plus id 9 becomes [9,4,7], and removing index 2 leaves [9,4].
 			if (LastVisitedWaypoints.Count >= 3) {

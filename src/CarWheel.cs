@@ -403,8 +403,8 @@ public class CarWheel : MonoBehaviour
 	/// </summary>
 	float GetFixedSlope(List<float> Coefs, float absSlip, float asymSlip, float asymValue, float valueFactor)
 	{
-		float tempAsymValue = GetValue(CachedMCSideways, asymValue/m_DeltaTimeFactor, asymSlip);
-		float tempAsymSlope = GetSlope(CachedMCSideways, absSlip, tempAsymValue + (absSlip - asymSlip)*valueFactor) * m_DeltaTimeFactor;
+		float tempAsymValue = GetValue(Coefs, asymValue/m_DeltaTimeFactor, asymSlip);
+		float tempAsymSlope = GetSlope(Coefs, absSlip, tempAsymValue + (absSlip - asymSlip)*valueFactor) * m_DeltaTimeFactor;
 		return tempAsymSlope;
 	}
 

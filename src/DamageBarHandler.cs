@@ -27,6 +27,7 @@ public void UpdateValues(float Health)
         HelpScreenManager.Instance.SetEndScreen(true);
     }
 
+    StopAllCoroutines();
     StartCoroutine(LerpHealthBar((Health <= CacheHealth)));
 }
 

@@ -250,7 +250,7 @@ public class MissionManager : MonoBehaviour
 			VehicleSetupManager.Instance.SetCarHandbrake(1);
 			EndMissionHandbrakeState = true;
 		}
-		else if(EndMissionHandbrakeState==true)
+		else if(!PassFailScreen.activeInHierarchy && EndMissionHandbrakeState==true)
 		{
 			EndMissionHandbrakeState = false;
 			VehicleSetupManager.Instance.SetCarHandbrake(0);
@@ -496,13 +496,13 @@ public class MissionManager : MonoBehaviour
 	public void PlayerExitedZone()
 	{
 		IsPlayerInZone = false;
-		PlayerInZoneID = 0;
+		PlayerInZoneID = -1;
 		IngameMissionBriefTween.PlayReverse();
 	}
 
 	public void PlayerStartsMission(int MissionID = -1) //each zone type has diffrernt game
 	{
-		if(PlayerInZoneID <= 0)
+		if(PlayerInZoneID < 0)
 			return;
 
 		if(MissionID < 0)
@@ -571,7 +571,7 @@ public class MissionManager : MonoBehaviour
 					PropertyManager.Instance.IncTotalGreenMissionsCompleted();
 					CreditsManager.Instance.AddCredits(Mathf.RoundToInt(TM_CurMissionDistance/3f + TM_CurMissionRemTime * TM_CurMissionStarReq + (5 - (5 - TM_CurMissionStarReq)) * (TM_CurMissionDistance/3f)));
 					//this is added so the graphs and data becomes accusate for lazy/skilled players
-					float ActualTime = TM_CurMissionDistance * TM_SecondPerDistance - TM_CurMissionRemTime;
+					float ActualTime = 10 + TM_CurMissionDistance * TM_SecondPerDistance - TM_CurMissionRemTime;
 					string GATime = ActualTime < 10 ? "< 10" : ActualTime < 20 ? "< 20" : ActualTime < 30 ? "< 30" : ActualTime < 40 ? "< 40" : ActualTime < 50 ? "< 50" : ActualTime < 60 ? "< 60" : ActualTime < 70 ? "< 70" : ActualTime < 80 ? "< 80" : ActualTime < 90 ? "< 90" : ActualTime < 100 ? "< 100" : ActualTime < 110 ? "< 110" : ActualTime < 120 ? "< 120" : ActualTime < 130 ? "< 130" : ActualTime < 140 ? "< 140" : ActualTime < 150 ? "< 150" : ActualTime < 160 ? "< 160" : ActualTime < 170 ? "< 170" : ActualTime < 180 ? "< 180" : ActualTime < 220 ? "< 220" : ActualTime < 260 ? "< 260" : ActualTime < 300 ? "< 300" : ActualTime < 340 ? "< 340" : ActualTime < 380 ? "< 380" : "> 380";
 					GoogleAnalytics.Instance.LogEvent("Mission Completion Time (Green Missions)",GATime,string.Empty,0);
 

@@ -117,6 +117,7 @@ public class StuntManager : MonoBehaviour
 			return;
 
 		CurActiveStunt = StuntName;
+		CurStuntTimer = 0;
 	}
 
 	public void InstantStunt(string StuntName)

@@ -83,6 +83,7 @@ public class TrafficManager : MonoBehaviour
 		{
 			UnityEngine.Debug.Log("No traffic templates have been set! Destroying script..");
 			Destroy(this.gameObject);
+			return;
 		}
 		Instance = this;
 		
@@ -130,7 +131,7 @@ public class TrafficManager : MonoBehaviour
 		{
 			// Only group 1 spawn points hold pickups. Pooled pickups are moved and reactivated
 			// first; new ones are instantiated only when the pool runs short.
-			if(TrafficSpawnPoints[i].GroupID == 1 && ActivateCount <= MaxActiveCollectables)
+			if(TrafficSpawnPoints[i].GroupID == 1 && ActivateCount < MaxActiveCollectables)
 			{
 				if(ActiveCollectables.Count >= ActivateCount + 1)
 				{

@@ -60,7 +60,7 @@ public class VehCameraControl : MonoBehaviour
 		
 		if(CurCamModeID == 1) {
 			// Cockpit
-			TargetRotationAngle = InternalCam.rotation.y;
+			TargetRotationAngle = Mathf.DeltaAngle(0f, InternalCam.localRotation.eulerAngles.y);
 			// Seeding the smoothed rotation with the current one keeps the cockpit view from
 			// swinging in from an old value.
 			VehRotation = VehicleSetupManager.Instance.GetVehicleRotation();
@@ -121,7 +121,7 @@ public class VehCameraControl : MonoBehaviour
 			if(IsCameraLocked == true) LastHeightVal = LastCalcHeightVal;
 			
 			// Calculate the current velocity for the target follow
-			var AbsCurrentVelocity = (Target.position - LastPos) / Time.fixedDeltaTime;
+			var AbsCurrentVelocity = (Target.position - LastPos) / Time.deltaTime;
 			// A stopped or slowly rolling car stays under the speed threshold of 1 below, so it
 			// keeps its last heading instead of turning toward jitter. Atan2(x, z) measures yaw
 			// from +Z, so a velocity of (1, 0, 1) gives 45 degrees.
@@ -163,7 +163,7 @@ public class VehCameraControl : MonoBehaviour
 			if(Target.rigidbody)
 			{
 				Vector3 centerOfMass = Vector3.Scale(Target.rigidbody.centerOfMass, new Vector3(1/Target.transform.localScale.x, 1/Target.transform.localScale.y, 1/Target.transform.localScale.z)); 
-				transform.LookAt(centerOfMass + Vector3.up * Height * TargetHeightRatio);
+				transform.LookAt(Target.TransformPoint(centerOfMass) + Vector3.up * Height * TargetHeightRatio);
 			}
 			else
 			{

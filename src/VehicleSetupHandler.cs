@@ -210,7 +210,8 @@ public class VehicleSetupHandler : MonoBehaviour
 		
 	public void StopDriving()
 	{
-		DriveCamera.SetActive(false);
+		if(DriveCamera != null)
+			DriveCamera.SetActive(false);
 		if(rigidbody)
 		{
 			rigidbody.isKinematic = true;

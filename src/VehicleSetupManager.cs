@@ -169,7 +169,7 @@ public class VehicleSetupManager : MonoBehaviour
 		//Level 3 renders world, player, water and collectables
 		int World = LayerMask.NameToLayer("World");
 		int Player = LayerMask.NameToLayer("Player");
-		int Default = LayerMask.NameToLayer("World");
+		int Default = LayerMask.NameToLayer("Default");
 		int Water = LayerMask.NameToLayer("Water");
 		int Collectables = LayerMask.NameToLayer("Collectables");
 		

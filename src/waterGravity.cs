@@ -4,6 +4,7 @@ public class waterGravity : MonoBehaviour {
     private int playerLayer;
     public Rigidbody player;
     private bool inWater = false;
+    private float landDrag, landAngularDrag;
 
     void Awake () {
         playerLayer = LayerMask.NameToLayer("Player");
@@ -14,6 +15,8 @@ public class waterGravity : MonoBehaviour {
 
 	void Start(){
 		player.angularVelocity = new Vector3(2f,2f,0);  // spin perpetually when "swimming"
+		landDrag = player.drag;
+		landAngularDrag = player.angularDrag;
 	}
     void OnTriggerEnter(Collider obj){
         if(obj.gameObject.layer == playerLayer)
@@ -21,8 +24,11 @@ public class waterGravity : MonoBehaviour {
     }
 
     void OnTriggerExit(Collider obj){
-        if(obj.gameObject.layer == playerLayer)
+        if(obj.gameObject.layer == playerLayer){
             inWater = false;
+            player.drag = landDrag;
+            player.angularDrag = landAngularDrag;
+        }
     }
 
     void Update(){

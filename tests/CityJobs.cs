@@ -93,6 +93,10 @@ public class CityJobs : Session
 		Tap("IngameMissionBrief", "CloseIngameTutorial");
 		Assert.Contains("AIHealthBar", Game.Screen());
 		Assert.Matches(@"AIDistance: \d+m", Game.Screen());
+		Transform flee = MissionManager.Instance.AIVehicle.transform;
+		Vector3 from = flee.position;
+		Game.Frames(20);
+		Assert.True(Vector3.Distance(from, flee.position) > 1.5f); // it flees at full throttle
 		Game.Run("place FleeCar(Clone)");
 		for (int a = 0; a < PropertyManager.Instance.TotalAchievements; a++) PropertyManager.Instance.HasCompletedAchievement[a] = true; // none pays in between
 		int before = CreditsManager.Instance.GetCreditBalance();
@@ -249,10 +253,19 @@ public class CityJobs : Session
 		Assert.True(EngineHost.Find("Explosion", false).GetComponent<ParticleSystem>().isPlaying);
 		Assert.NotEmpty(RandomCollectableSpawner.Instance.activeSpawns);
 		Assert.NotEmpty(ArrowWaypointMapping.Instance.WaypointInfo);
+		foreach (Transform w in ArrowWaypointMapping.Instance.ArrowWaypoint.Take(2)) // drive past waypoint 0, then stay at 1
+		{
+			Game.Run(System.FormattableString.Invariant($"place {w.position.x} {w.position.y} {w.position.z}"));
+			Game.Frames(3);
+		}
+		Assert.DoesNotContain(0, ArrowWaypointMapping.Instance.WaypointInfo.Values); // both passed ones stay left out
+		Assert.DoesNotContain(1, ArrowWaypointMapping.Instance.WaypointInfo.Values);
 		Assert.Equal(VehicleSetupManager.Instance.CurrentCarHandler.DriveCamera.transform.GetChild(0).rotation, VehicleSetupManager.Instance.SkyboxMain.transform.rotation);
 		Game.Run("place FloatingBarrel");
 		Game.Frames(3);
 		Assert.Equal(10f, EngineHost.Find("FloatingBarrel", false).GetComponent<Rigidbody>().drag);
+		Game.Run("place DriveStart");
+		Assert.Equal(0f, EngineHost.Find("FloatingBarrel", false).GetComponent<Rigidbody>().drag); // back on land
 		Game.Run("key R");
 		for (int i = 0; i < 4; i++) Game.Run("crash 40");
 		Game.Frames(5);

@@ -39,6 +39,20 @@ public class MissionRules : Session
 	}
 
 	[Fact]
+	public void ZoneZero_CanBeBegun_OnAFiveStarCar()
+	{
+		Start();
+		CreditsManager.Instance.AddCredits(80000);
+		Tap("GoMainMenu", "GoVehiclePurchase", "Vehicle Icon 2", "PurchaseVehicle", "EquipVehicle", "DockButton", "GoDrive");
+		Game.Frames(60);
+		Tap("CloseIngameTutorial");
+		Vector3 zone = MissionManager.Instance.MissionZones[0].MissionZone.transform.position; // green or orange on five stars
+		Game.Run(System.FormattableString.Invariant($"place {zone.x} {zone.y - 7f} {zone.z}"));
+		Tap("IngameMissionBrief");
+		Assert.True(MissionManager.Instance.PlayerInMission);
+	}
+
+	[Fact]
 	public void MissionFails_SuspectAway_ChaseOver240Seconds_AndLeavingTheStreets()
 	{
 		Driving();
@@ -129,6 +143,13 @@ public class StuntRules : Session
 		Assert.Equal(0f, PropertyManager.Instance.TotalJumpTime);
 		Game.Frames(70);
 		Assert.InRange(CreditsManager.Instance.GetCreditBalance(), 11, 12); // 1 x (0.15 s x 10 + 0.5 s x 20)
+		s.ActiveStunt("Jump");
+		Game.Frames(20);
+		s.CancelActiveStunts(); // as entering a mission zone does
+		s.ActiveStunt("Jump");
+		Game.Frames(3);
+		s.EndStunt("Jump"); // 0.15 s of its own: too short, whatever ran before the cancel
+		Assert.Equal(0f, PropertyManager.Instance.TotalJumpTime);
 	}
 }
 

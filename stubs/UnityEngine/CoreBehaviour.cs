@@ -44,5 +44,6 @@ namespace UnityEngine
 		internal bool awoken, live, started, hasRoutines;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartRoutine(this, routine); }
+		public void StopAllCoroutines() { EngineHost.StopRoutines(this); }
 	}
 }

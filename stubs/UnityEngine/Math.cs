@@ -173,6 +173,11 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float InverseLerp(float a, float b, float v) { return a != b ? Clamp01((v - a) / (b - a)) : 0; }
 		public static float Repeat(float t, float length) { return t - Floor(t / length) * length; }
+		public static float DeltaAngle(float current, float target)
+		{
+			float d = Repeat(target - current, 360);
+			return d > 180 ? d - 360 : d;
+		}
 		public static float LerpAngle(float a, float b, float t)
 		{
 			float d = Repeat(b - a, 360);

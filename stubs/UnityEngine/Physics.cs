@@ -323,6 +323,9 @@ namespace UnityEngine
 			return true;
 		}
 
+		// The agent stands where its transform is, so syncing it moves the transform there.
+		public Vector3 nextPosition { set { transform.position = value; } }
+
 		public void Stop() { stopped = true; }
 		public void Resume() { stopped = false; }
 
