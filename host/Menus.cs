@@ -36,7 +36,7 @@ public static class Menus
 		B.Add<UnityAdManager>("UnityAdManager", root);
 
 		UIAtlas atlas = B.Add<UIAtlas>("MainAtlas", root);
-		atlas.spriteList.Add(new UISpriteData { name = "stripes" });
+		atlas.spriteList.Add(new UISpriteData { name = "stripes", width = 8 });
 		UIFont font = B.Add<UIFont>("LabelFont", root);
 		VehicleTableManager vt = B.Add<VehicleTableManager>("VehicleTableManager", root);
 		vt.MainAtlas = atlas;

@@ -94,7 +94,7 @@ private EventDelegate NextNotifyOnFinish;
         CreditsManager.Instance.ResetCreditsEarnedThisPlay();
         
 		EndScreen.SetActive(Active);
-		if (EndScreen) {
+		if (Active) {
 		EndScreenTween.ResetToBeginning();
 		EndScreenTween.PlayForward();
 		}

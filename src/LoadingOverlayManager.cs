@@ -48,7 +48,7 @@ public class LoadingOverlayManager : MonoBehaviour
 		CurPercent.SetPercent(LoadingTotal);
 		if (LoadingTotal >= 100)
 		{
-			ExtraWaitTime	+= Time.fixedDeltaTime;
+			ExtraWaitTime	+= Time.deltaTime;
 			
 			if (ExtraWaitTime >= 0.5f)
 			{
@@ -76,6 +76,7 @@ public class LoadingOverlayManager : MonoBehaviour
 		
 		LoadingOverlay.SetActive(IsActive);
 		LoadingActive	= IsActive;
+		ExtraWaitTime	= 0;
 	}
 	
 	//Set the type of content being loaded

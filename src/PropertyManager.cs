@@ -535,7 +535,7 @@ public class PropertyManager : MonoBehaviour
 		
 		case 37:
 			Title = "Drift King";
-			Reward = 0;
+			Reward = 150000;
 			break;
 		
 		case 38:
@@ -981,7 +981,7 @@ public class PropertyManager : MonoBehaviour
 	
 	public void PauseGame(bool DoPause, bool IsSecondary=false, bool PauseAudio=true)
 	{
-		if (IsSecondary){ //Secondary pause requires saving
+		if (IsSecondary && DoPause){ //Secondary pause requires saving
 			StoredPauseState = IsPaused;
 		}
 		

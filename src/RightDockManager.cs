@@ -355,7 +355,7 @@ public class RightDockManager : MonoBehaviour
 	public void Vehicles_DisplayItem(int UID, bool isRetweening = false)
 	{
 		// Abort if the dock is disabled
-		if(!CurrentDock.activeSelf)
+		if(!CurrentDock || !CurrentDock.activeSelf)
 		{
 			Debug.Log("You cannot display a vehicle while the RightDock is disabled!");
 			return;

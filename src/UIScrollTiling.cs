@@ -12,7 +12,7 @@ public class UIScrollTiling : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		XOffset++;
+		XOffset = (XOffset + 1) % SelfSprite.GetAtlasSprite().width; // the tiled pattern repeats every sprite width
 		SelfSprite.GetAtlasSprite().x = XOffset;
 	}
 }

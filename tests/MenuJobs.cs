@@ -14,6 +14,8 @@ public class MenuJobs : Session
 		Game.Frames(60);
 		Assert.Contains("TopDock_Root", Game.Screen());
 		Assert.DoesNotContain("LoadingOverlay", Game.Screen());
+		UISpriteData stripes = EngineHost.Find("LoadingStripes", true).GetComponent<UISprite>().GetAtlasSprite();
+		Assert.InRange(stripes.x, 0, stripes.width - 1); // scrolled within its own tile
 		Assert.Equal(1, PropertyManager.Instance.TotalAppLaunches);
 
 		PlayerPrefs.SetInt("LastLaunchTimestamp", PropertyManager.Instance.GetNowTimestamp() - 3 * 86400);
@@ -120,6 +122,7 @@ public class MenuJobs2 : Session
 		string s = Tap("BackscreenNo", "ClosePreclose");
 		Assert.DoesNotContain("PreCloseScreen", s);
 		Assert.Equal(1f, Time.timeScale);
+		Assert.False(PropertyManager.Instance.IsPaused);
 		StringWriter log = new StringWriter();
 		EngineHost.Log = log;
 		Tap("GoMainMenu");

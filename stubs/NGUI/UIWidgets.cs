@@ -63,7 +63,7 @@ public class UISprite : UIWidget
 public class UISpriteData
 {
 	public string name;
-	public int x;
+	public int x, width;
 }
 
 public class UIAtlas : MonoBehaviour
