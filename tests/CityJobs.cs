@@ -93,11 +93,6 @@ public class CityJobs : Session
 		Tap("IngameMissionBrief", "CloseIngameTutorial");
 		Assert.Contains("AIHealthBar", Game.Screen());
 		Assert.Matches(@"AIDistance: \d+m", Game.Screen());
-		Transform flee = MissionManager.Instance.AIVehicle.transform;
-		Vector3 from = flee.position, behind = from - flee.forward * 50f;
-		Game.Run(System.FormattableString.Invariant($"place {behind.x} {behind.y} {behind.z}"));
-		Game.Frames(20);
-		Assert.True(Vector3.Distance(from, flee.position) > 2f); // it flees at full throttle, less its steering
 		Game.Run("place FleeCar(Clone)");
 		for (int a = 0; a < PropertyManager.Instance.TotalAchievements; a++) PropertyManager.Instance.HasCompletedAchievement[a] = true; // none pays in between
 		int before = CreditsManager.Instance.GetCreditBalance();

@@ -32,10 +32,32 @@ public class MissionRules : Session
 		Driving();
 		Game.Run("place orange");
 		Tap("IngameMissionBrief", "CloseIngameTutorial");
+		NoTraffic();
 		Game.Run("place ahead FleeCar(Clone)");
 		Game.Frames(50);
 		Assert.Contains("Mission Passed (Police Chase)", Game.Screen());
 		Assert.Equal(100f, VehicleSetupManager.Instance.CurrentCarHandler.CarDamageScript.GetCurHealth()); // blocked, not rammed
+	}
+
+	[Fact]
+	public void Chase_TheFleeCarDrivesOffAtFullThrottle()
+	{
+		Driving();
+		Game.Run("place orange");
+		Tap("IngameMissionBrief", "CloseIngameTutorial");
+		NoTraffic();
+		Transform flee = MissionManager.Instance.AIVehicle.transform;
+		Vector3 from = flee.position, behind = from - flee.forward * 50f;
+		Game.Run(System.FormattableString.Invariant($"place {behind.x} {behind.y} {behind.z}"));
+		Game.Frames(20);
+		Assert.True(Vector3.Distance(from, flee.position) > 2f); // full throttle less its steering
+	}
+
+	// No traffic car stands, by chance, where the player's car is put or in the flee car's way.
+	static void NoTraffic()
+	{
+		TrafficManager.Instance.enabled = false;
+		foreach (GameObject car in Traffic()) car.SetActive(false);
 	}
 
 	[Fact]
