@@ -178,12 +178,7 @@ namespace UnityEngine
 			float d = Repeat(target - current, 360);
 			return d > 180 ? d - 360 : d;
 		}
-		public static float LerpAngle(float a, float b, float t)
-		{
-			float d = Repeat(b - a, 360);
-			if (d > 180) d -= 360;
-			return a + d * Clamp01(t);
-		}
+		public static float LerpAngle(float a, float b, float t) { return a + DeltaAngle(a, b) * Clamp01(t); }
 	}
 
 	public struct Color
