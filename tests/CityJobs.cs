@@ -251,7 +251,7 @@ public class CityJobs : Session
 		Assert.NotEmpty(ArrowWaypointMapping.Instance.WaypointInfo);
 		foreach (Transform w in ArrowWaypointMapping.Instance.ArrowWaypoint.Take(2)) // drive past waypoint 0, then stay at 1
 		{
-			Game.Run(System.FormattableString.Invariant($"place {w.position.x} {w.position.y} {w.position.z}"));
+			Place(w.position);
 			Game.Frames(3);
 		}
 		Assert.DoesNotContain(0, ArrowWaypointMapping.Instance.WaypointInfo.Values); // both passed ones stay left out

@@ -48,7 +48,7 @@ public class MissionRules : Session
 		NoTraffic();
 		Transform flee = MissionManager.Instance.AIVehicle.transform;
 		Vector3 from = flee.position, behind = from - flee.forward * 50f;
-		Game.Run(System.FormattableString.Invariant($"place {behind.x} {behind.y} {behind.z}"));
+		Place(behind);
 		Game.Frames(20);
 		Assert.True(Vector3.Distance(from, flee.position) > 2f); // full throttle less its steering
 	}
@@ -69,7 +69,7 @@ public class MissionRules : Session
 		Game.Frames(60);
 		Tap("CloseIngameTutorial");
 		Vector3 zone = MissionManager.Instance.MissionZones[0].MissionZone.transform.position; // green or orange on five stars
-		Game.Run(System.FormattableString.Invariant($"place {zone.x} {zone.y - 7f} {zone.z}"));
+		Place(zone - new Vector3(0f, 7f, 0f));
 		Tap("IngameMissionBrief");
 		Assert.True(MissionManager.Instance.PlayerInMission);
 	}

@@ -53,6 +53,9 @@ public abstract class Session : IDisposable
 		Tap("CloseIngameTutorial");
 	}
 
+	// Puts the car at a point, as `place X Y Z` does.
+	protected static void Place(Vector3 at) { Game.Run(FormattableString.Invariant($"place {at.x} {at.y} {at.z}")); }
+
 	// The panels that are up: the screen's first line.
 	protected static string Up() { return Game.Screen().Split('\n')[0]; }
 
