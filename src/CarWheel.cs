@@ -456,7 +456,7 @@ public class CarWheel : MonoBehaviour
 	{
 		// Variables:
 		float MinSlope, MaxSlope, slopeMin, slopeMax;
-		int result;
+		int step;
 		int max = Coefs.Count;
 		
 		// In case of Slope is or is lower than
@@ -474,13 +474,13 @@ public class CarWheel : MonoBehaviour
 		}
 		
 		// Interpolate
-		result = Mathf.FloorToInt(Slope/50f);
-		float tempS = result*50;
-		float tempM = (result+1)*50;
-		slopeMin = Coefs[result-1];
-		slopeMax = Coefs[result];
+		step = Mathf.FloorToInt(Slope/50f);
+		float valueMin = step*50;
+		float valueMax = (step+1)*50;
+		slopeMin = Coefs[step-1];
+		slopeMax = Coefs[step];
 		
-		float value = slopeMin + (slopeMax - slopeMin) / (tempM-tempS) * (Slope-tempS);
+		float value = slopeMin + (slopeMax - slopeMin) / (valueMax-valueMin) * (Slope-valueMin);
 
 		return (value*Slip);
 	}

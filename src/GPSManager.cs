@@ -63,10 +63,10 @@ void Update()
             ValidDestination = Agent.SetDestination(StoredDest);
         else
         {
-            NavMeshHit hit2;
-            if (NavMesh.SamplePosition(StoredDest, out hit2, 500, 1))
+            NavMeshHit hit;
+            if (NavMesh.SamplePosition(StoredDest, out hit, 500, 1))
             {
-                ValidDestination = Agent.SetDestination(hit2.position);
+                ValidDestination = Agent.SetDestination(hit.position);
             }
         }
 
@@ -84,10 +84,10 @@ void Update()
 
         GPSTrail.SetWidth(5*MinimapManager.Instance.ZoomLevel,5*MinimapManager.Instance.ZoomLevel);
 
-        NavMeshHit hit3;
-        if (NavMesh.SamplePosition(VehicleSetupManager.Instance.GetVehiclePosition(), out hit3, 500, 1))
+        NavMeshHit hit;
+        if (NavMesh.SamplePosition(VehicleSetupManager.Instance.GetVehiclePosition(), out hit, 500, 1))
         {
-            ValidPosition = Agent.Warp(hit3.position);
+            ValidPosition = Agent.Warp(hit.position);
         }
 
         if(DrawPathRequest == false)
@@ -102,10 +102,10 @@ void Update()
             ValidDestination = Agent.SetDestination(StoredDest);
         else
         {
-            NavMeshHit hit2;
-            if (NavMesh.SamplePosition(StoredDest, out hit2, 500, 1))
+            NavMeshHit hit;
+            if (NavMesh.SamplePosition(StoredDest, out hit, 500, 1))
             {
-                ValidDestination = Agent.SetDestination(hit2.position);
+                ValidDestination = Agent.SetDestination(hit.position);
             }
         }
     }

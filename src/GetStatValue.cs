@@ -72,11 +72,11 @@ public class GetStatValue : MonoBehaviour
 			break;
 		
 		case "MissionsPassedFailed" :		//Get total missions passed over the total number of missions attempted
-			string MissStr0 = string.Empty;
-			MissStr0 += "[99EEFF]"+PM.TotalMissionsCompleted+"[-]";
-			MissStr0 += "/";
-			MissStr0 += "[44DDFF]"+PM.TotalMissionsAttempted+"[-]";
-			SelfLabel.text = MissStr0;
+			string MissionsText = string.Empty;
+			MissionsText += "[99EEFF]"+PM.TotalMissionsCompleted+"[-]";
+			MissionsText += "/";
+			MissionsText += "[44DDFF]"+PM.TotalMissionsAttempted+"[-]";
+			SelfLabel.text = MissionsText;
 			break;
 		}
 	}
@@ -133,11 +133,11 @@ public class GetStatValue : MonoBehaviour
 			break;
 		
 		case "MissionsPassedFailed" :		//Get total missions passed over the total number of missions attempted
-			string MissStr0 = string.Empty;
-			MissStr0 += "[99EEFF]"+PM.TotalMissionsCompleted+"[-]";
-			MissStr0 += "/";
-			MissStr0 += "[44DDFF]"+PM.TotalMissionsAttempted+"[-]";
-			SelfLabel.text = MissStr0;
+			string MissionsText = string.Empty;
+			MissionsText += "[99EEFF]"+PM.TotalMissionsCompleted+"[-]";
+			MissionsText += "/";
+			MissionsText += "[44DDFF]"+PM.TotalMissionsAttempted+"[-]";
+			SelfLabel.text = MissionsText;
 			break;
 		}
 	}

@@ -6,11 +6,11 @@ public class IngameButtonHandler : MonoBehaviour
 	
 	void OnDragOver (GameObject DragObj)
 	{
-		IngameButtonHandler ButtonHandler = DragObj.GetComponent<IngameButtonHandler>();
-		if (ButtonHandler == null)
+		IngameButtonHandler DraggedButton = DragObj.GetComponent<IngameButtonHandler>();
+		if (DraggedButton == null)
 			return;
 		
-		switch (ButtonHandler.Command)
+		switch (DraggedButton.Command)
 		{
 			case "Accelerator":
 			case "Brake":
@@ -46,11 +46,11 @@ public class IngameButtonHandler : MonoBehaviour
 	
 	void OnDragOut (GameObject DragObj)
 	{
-		IngameButtonHandler ButtonHandler = DragObj.GetComponent<IngameButtonHandler>();
-		if (ButtonHandler == null)
+		IngameButtonHandler DraggedButton = DragObj.GetComponent<IngameButtonHandler>();
+		if (DraggedButton == null)
 			return;
 		
-		switch (ButtonHandler.Command)
+		switch (DraggedButton.Command)
 		{
 			case "Accelerator":
 			case "Brake":

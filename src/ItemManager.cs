@@ -23,11 +23,11 @@ sealed class ItemDataBinder : SerializationBinder
 {
 	public override Type BindToType(string assemblyName, string typeName)
 	{
-		string ItemList = "System.Collections.Generic.List`1[[" + typeof(ItemDataStore).FullName + ",";
+		string ItemListPrefix = "System.Collections.Generic.List`1[[" + typeof(ItemDataStore).FullName + ",";
 		if(typeName == typeof(ItemDataStore).FullName) return typeof(ItemDataStore);
 		if(typeName == typeof(ItemDataStore[]).FullName) return typeof(ItemDataStore[]);
-		if(typeName.StartsWith(ItemList)) return typeof(List<ItemDataStore>);
-		if(typeName.StartsWith("System.Collections.Generic.List`1[[" + ItemList)) return typeof(List<List<ItemDataStore>>);
+		if(typeName.StartsWith(ItemListPrefix)) return typeof(List<ItemDataStore>);
+		if(typeName.StartsWith("System.Collections.Generic.List`1[[" + ItemListPrefix)) return typeof(List<List<ItemDataStore>>);
 		throw new SerializationException("Unexpected type in saved item data: " + typeName);
 	}
 }

@@ -213,9 +213,9 @@ public class MissionManager : MonoBehaviour
 		
 		for(int i = 0; i < MaxActiveGreenZones + MaxActiveOrangeZones + MaxActiveRedZones; i++)
 		{
-			MissionZoneData a = new MissionZoneData((GameObject)Instantiate(MissionZoneTemplate,Vector3.zero,Quaternion.identity), false);
-			MissionZones.Add(a);
-			a.MissionZone.GetComponent<MissionZoneHandler>().ZoneID = i;
+			MissionZoneData Zone = new MissionZoneData((GameObject)Instantiate(MissionZoneTemplate,Vector3.zero,Quaternion.identity), false);
+			MissionZones.Add(Zone);
+			Zone.MissionZone.GetComponent<MissionZoneHandler>().ZoneID = i;
 		}
 		
 		for(int i = 0; i < transform.childCount; i++)
@@ -382,8 +382,8 @@ public class MissionManager : MonoBehaviour
 
 	private void HideMissionZones()
 	{
-		foreach(MissionZoneData i in MissionZones) //hide licences
-			i.SetZoneActive(false,-1,-1);
+		foreach(MissionZoneData Zone in MissionZones) //hide licences
+			Zone.SetZoneActive(false,-1,-1);
 	}
 
 	private void ShuffleMissionZonePositions()
@@ -405,22 +405,22 @@ public class MissionManager : MonoBehaviour
 		for(int i = 0; i < MissionZones.Count; i++) //licences
 		{
 			float CurCarRating = VehicleTableManager.Instance.GetVehicleStarRating(VehicleManager.Instance.CurrentVehicle);
-			int Rand01 = i < MaxActiveRedZones ? 0 : i < MaxActiveRedZones + MaxActiveGreenZones ? 1 : 2; //first Red, then Green, then Orange
+			int ZoneType = i < MaxActiveRedZones ? 0 : i < MaxActiveRedZones + MaxActiveGreenZones ? 1 : 2; //first Red, then Green, then Orange
 
 
 			if(CurCarRating >= 5)
 			{
-				Rand01 = Mathf.RoundToInt(Random.Range(1f,2f)); //Greens vs Oranges
+				ZoneType = Mathf.RoundToInt(Random.Range(1f,2f)); //Greens vs Oranges
 			}
 
 
-			int RandStarReq = Mathf.RoundToInt(Rand01 == 0 ? CurCarRating < 4 ? CurCarRating + (Random.Range(0f,1f) >= 0.8f ? 2 : 1) : CurCarRating + 1 : CurCarRating > 1 ? CurCarRating - (Random.Range(0f,1f) >= 0.8f ? 1 : 0) : CurCarRating); //reqs
+			int RandStarReq = Mathf.RoundToInt(ZoneType == 0 ? CurCarRating < 4 ? CurCarRating + (Random.Range(0f,1f) >= 0.8f ? 2 : 1) : CurCarRating + 1 : CurCarRating > 1 ? CurCarRating - (Random.Range(0f,1f) >= 0.8f ? 1 : 0) : CurCarRating); //reqs
 
 
 
 			MissionZones[i].RepositionZone(MissionZonePositions[i]);
 			MissionZones[i].UseAdditionalMats(true);
-			MissionZones[i].SetZoneActive(true,Rand01,RandStarReq);
+			MissionZones[i].SetZoneActive(true,ZoneType,RandStarReq);
 
 
 			//generate desceiptions for missions and tie them to the indexing of the mission zones, and reset and reaqdd every call so the positions keeps changing

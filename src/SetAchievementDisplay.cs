@@ -9,14 +9,14 @@ public class SetAchievementDisplay : MonoBehaviour {
 
     private void OnEnable()
     {
-        bool e = PropertyManager.Instance.HasCompletedAchievement[AchievementID];
-        SelfAchievementContainer.alpha = e ? 1.0f : 0.6f;
-        SelfAchievementIcon.alpha = e ? 1.0f : 0.4f;
+        bool IsCompleted = PropertyManager.Instance.HasCompletedAchievement[AchievementID];
+        SelfAchievementContainer.alpha = IsCompleted ? 1.0f : 0.6f;
+        SelfAchievementIcon.alpha = IsCompleted ? 1.0f : 0.4f;
 
         string title = PropertyManager.Instance.GetAchivementOther(AchievementID, "title") + " (" + int.Parse(PropertyManager.Instance.GetAchivementOther(AchievementID, "reward")).ToString("n0") + " CR)";
         SelfAchievementTitle.text = title;
 
-        string description = PropertyManager.Instance.GetAchivementDescription(AchievementID, e);
-        SelfAchievementLabel.text = e==true ? "Already earned!\n" + description : description  + " to earn this achievement!";
+        string description = PropertyManager.Instance.GetAchivementDescription(AchievementID, IsCompleted);
+        SelfAchievementLabel.text = IsCompleted==true ? "Already earned!\n" + description : description  + " to earn this achievement!";
     }
 }

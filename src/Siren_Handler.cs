@@ -18,7 +18,7 @@ public class Siren_Handler : MonoBehaviour
 
 	void Awake ()
 	{
-		for(int F = 0; F < SirenLights.Count; F++)
+		for(int i = 0; i < SirenLights.Count; i++)
 			SirenCounters.Add(0);
 	}
 

@@ -221,7 +221,7 @@ public class UpgradesTableManager : MonoBehaviour {
 		{
 			SelfTable.Reposition();
 			SelfTable.transform.parent.GetComponentInChildren<UIDraggableCamera>().transform.localPosition = new Vector3(372.4179f, -51.73828f, 0f);
-			StartCoroutine(NextFrameResposition());
+			StartCoroutine(NextFrameReposition());
 		}
 		else
 		{
@@ -229,7 +229,7 @@ public class UpgradesTableManager : MonoBehaviour {
 		}
 	}
 
-	IEnumerator NextFrameResposition()
+	IEnumerator NextFrameReposition()
 	{
 		yield return new WaitForEndOfFrame();
 		SelfTable.Reposition();

@@ -46,7 +46,7 @@ public class VehicleManager : MonoBehaviour {
 	}
 
 	public List<VehicleDataStore> VehicleInfo;
-	List<bool> WKKD = new List<bool>(){false, false, false, false, false};
+	List<bool> KeyWasDown = new List<bool>(){false, false, false, false, false};
 
 	public VehicleManager() {
 		VehicleInfo = new List<VehicleDataStore>();
@@ -72,23 +72,23 @@ public class VehicleManager : MonoBehaviour {
 			return;
 		}
 
-		if(WKKD[0] || WKKD[1])
+		if(KeyWasDown[0] || KeyWasDown[1])
 		{
-			WKKD[0] = false;
-			WKKD[1] = false;
+			KeyWasDown[0] = false;
+			KeyWasDown[1] = false;
 			VehicleSetupManager.Instance.SetCarAcceleration(false);
 		}
 
-		if(WKKD[2])
+		if(KeyWasDown[2])
 		{
-			WKKD[2] = false;
+			KeyWasDown[2] = false;
 			VehicleSetupManager.Instance.SetCarHandbrake(false);
 		}
 
-		if(WKKD[3] || WKKD[4])
+		if(KeyWasDown[3] || KeyWasDown[4])
 		{
-			WKKD[3] = false;
-			WKKD[4] = false;
+			KeyWasDown[3] = false;
+			KeyWasDown[4] = false;
 			VehicleSetupManager.Instance.SetCarSteering(false);
 		}
 
@@ -96,29 +96,29 @@ public class VehicleManager : MonoBehaviour {
 		if (Input.GetKey(KeyCode.UpArrow))
 		{
 			VehicleSetupManager.Instance.SetCarAcceleration(1);
-			WKKD[0] = true;
+			KeyWasDown[0] = true;
 		}
 		if (Input.GetKey(KeyCode.DownArrow))
 		{
 			VehicleSetupManager.Instance.SetCarAcceleration(-1);
-			WKKD[1] = true;
+			KeyWasDown[1] = true;
 		}
 
 		if (Input.GetKey(KeyCode.Space))
 		{
 			VehicleSetupManager.Instance.SetCarHandbrake(1);
-			WKKD[2] = true;
+			KeyWasDown[2] = true;
 		}
 
 		if (Input.GetKey(KeyCode.LeftArrow))
 		{
 			VehicleSetupManager.Instance.SetCarSteering(-1);
-			WKKD[3] = true;
+			KeyWasDown[3] = true;
 		}
 		if (Input.GetKey(KeyCode.RightArrow))
 		{
 			VehicleSetupManager.Instance.SetCarSteering(1);
-			WKKD[4] = true;
+			KeyWasDown[4] = true;
 		}
 	}
 
@@ -225,12 +225,12 @@ public class VehicleManager : MonoBehaviour {
 	{
 		if(CheckPlayerOwnsVehicle(VehicleID) == false)
 		{
-			int PartPrice = VehicleTableManager.Instance.GetVehiclePrice(VehicleID);
-			if(CreditsManager.Instance.CheckHasEnoughCredits(PartPrice))
+			int VehiclePrice = VehicleTableManager.Instance.GetVehiclePrice(VehicleID);
+			if(CreditsManager.Instance.CheckHasEnoughCredits(VehiclePrice))
 			{
-				CreditsManager.Instance.DeductCredits(PartPrice);
+				CreditsManager.Instance.DeductCredits(VehiclePrice);
 				VehicleInfo[VehicleID].IsOwned = true;
-				HelpScreenManager.Instance.PopSmallMessage("Purchased!", "[44AAFF]"+VehicleTableManager.Instance.GetVehicleLabel(VehicleID)+"[-]\n[FFCE00]"+PartPrice.ToString()+" cr![-]");
+				HelpScreenManager.Instance.PopSmallMessage("Purchased!", "[44AAFF]"+VehicleTableManager.Instance.GetVehicleLabel(VehicleID)+"[-]\n[FFCE00]"+VehiclePrice.ToString()+" cr![-]");
 				RightDockManager.Instance.Vehicles_DisplayItem(VehicleID, true); //Force regeneration of the right dock because the data has changed
 				VehicleTableManager.Instance.GenerateIcons();
 				TopDockManager.Instance.UpdateDockData();

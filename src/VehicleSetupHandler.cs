@@ -181,7 +181,7 @@ public class VehicleSetupHandler : MonoBehaviour
 		}
 	}
 	
-	public void UpdatedSelectedWindows(int WindowID = -1)
+	public void UpdateSelectedWindows(int WindowID = -1)
 	{
 		int MaxWindows = UpgradesTableManager.Instance.GetCategoryItemCount(5) - 1;
 		if(MaxWindows > 0)

@@ -289,11 +289,11 @@ public class VehicleSetupManager : MonoBehaviour
 	{
 		if(ForcePreview < 0)
 		{
-			CurrentCarHandler.UpdatedSelectedWindows(ItemManager.Instance.GetEquippedFromCat((int)ItemManager.Category.Windows, VehicleManager.Instance.CurrentVehicle));
+			CurrentCarHandler.UpdateSelectedWindows(ItemManager.Instance.GetEquippedFromCat((int)ItemManager.Category.Windows, VehicleManager.Instance.CurrentVehicle));
 		}
 		else
 		{
-			CurrentCarHandler.UpdatedSelectedWindows(ForcePreview);
+			CurrentCarHandler.UpdateSelectedWindows(ForcePreview);
 		}
 	}
 	
