@@ -28,7 +28,7 @@ public class GetStatValue : MonoBehaviour
 		switch (StatRequest)
 		{
 		case "TotalPlayTime" :		//Get total playtime of the player in seconds, formatted
-			SelfLabel.text = PM.TextFriendlyNextAdTime(Mathf.RoundToInt(PM.TotalPlayTime));
+			SelfLabel.text = PM.TextFriendlyDuration(Mathf.RoundToInt(PM.TotalPlayTime));
 			break;
 		
 		case "TotalLaunches" :		//Get the total number of times player has launched game
@@ -89,7 +89,7 @@ public class GetStatValue : MonoBehaviour
 		switch (StatRequest)
 		{
 		case "TotalPlayTime" :		//Get total playtime of the player in seconds, formatted
-			SelfLabel.text = PM.TextFriendlyNextAdTime(Mathf.RoundToInt(PM.TotalPlayTime));
+			SelfLabel.text = PM.TextFriendlyDuration(Mathf.RoundToInt(PM.TotalPlayTime));
 			break;
 		
 		case "TotalLaunches" :		//Get the total number of times player has launched game

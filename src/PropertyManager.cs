@@ -133,207 +133,207 @@ public class PropertyManager : MonoBehaviour
     	SaveAppLaunchDate();
 	}
 	
-	public string GetAchivementDescription(int AchievementID, bool HC)
+	public string GetAchievementDescription(int AchievementID, bool HasCompleted)
 	{
 		string Desc = string.Empty;
 		
 		switch(AchievementID)
 		{
 		case 0:
-			Desc = HC ? "Completed a chase mission in less than 2 minutes!" :
+			Desc = HasCompleted ? "Completed a chase mission in less than 2 minutes!" :
 				"Complete a chase mission in less than 2 minutes";
 			break;
 		case 1:
-			Desc = HC ? "Collected a total of 15 bonus coins!" :
+			Desc = HasCompleted ? "Collected a total of 15 bonus coins!" :
 				"Collect a total of 15 bonus coins";
 			break;
 		case 2:
-			Desc = HC ? "Drifted for a total of 15 seconds!" :
+			Desc = HasCompleted ? "Drifted for a total of 15 seconds!" :
 				"Drift for a total of 15 seconds";
 			break;
 		case 3:
-			Desc = HC ? "Played for a total of 10 minutes!" :
+			Desc = HasCompleted ? "Played for a total of 10 minutes!" :
 				"Play for a total of 10 minutes";
 			break;
 		case 4:
-			Desc = HC ? "Completed a total of 10 Emergency Call (Green Marker) missions!" :
+			Desc = HasCompleted ? "Completed a total of 10 Emergency Call (Green Marker) missions!" :
 				"Complete a total of 10 Emergency Call (Green Marker) missions";
 			break;
 		case 5:
-			Desc = HC ? "Completed a chase mission in less than 1 minute 30 seconds!" :
+			Desc = HasCompleted ? "Completed a chase mission in less than 1 minute 30 seconds!" :
 				"Complete a chase mission in less than 1 minute 30 seconds";
 			break;
 		case 6:
-			Desc = HC ? "Collected a total of 30 bonus coins!" :
+			Desc = HasCompleted ? "Collected a total of 30 bonus coins!" :
 				"Collect a total of 30 bonus coins";
 			break;
 		case 7:
-			Desc = HC ? "Drifted for a total of 30 seconds!" :
+			Desc = HasCompleted ? "Drifted for a total of 30 seconds!" :
 				"Drift for a total of 30 seconds";
 			break;
 		case 8:
-			Desc = HC ? "Spent a total of 15 seconds mid-air doing jumps!" :
+			Desc = HasCompleted ? "Spent a total of 15 seconds mid-air doing jumps!" :
 				"Spend a total of 15 seconds mid-air doing jumps";
 			break;
 		case 9:
-			Desc = HC ? "Played for a total of 30 minutes!" :
+			Desc = HasCompleted ? "Played for a total of 30 minutes!" :
 				"Play for a total of 30 minutes";
 			break;
 		
 		case 10:
-			Desc = HC ? "Completed a chase mission in less than 1 minute!" :
+			Desc = HasCompleted ? "Completed a chase mission in less than 1 minute!" :
 				"Complete a chase mission in less than 1 minute";
 			break;
 		case 11:
-			Desc = HC ? "Completed a total of 10 Police Chase (Orange Marker) missions!" :
+			Desc = HasCompleted ? "Completed a total of 10 Police Chase (Orange Marker) missions!" :
 				"Complete a total of 10 Police Chase (Orange Marker) missions";
 			break;
 		case 12:
-			Desc = HC ? "Collected a total of 100 bonus coins!" :
+			Desc = HasCompleted ? "Collected a total of 100 bonus coins!" :
 				"Collect a total of 100 bonus coins";
 			break;
 		case 13:
-			Desc = HC ? "Completed a chase mission in less than 45 seconds!" :
+			Desc = HasCompleted ? "Completed a chase mission in less than 45 seconds!" :
 				"Complete a chase mission in less than 45 seconds";
 			break;
 		case 14:
-			Desc = HC ? "Played for a total of 1 hour!" :
+			Desc = HasCompleted ? "Played for a total of 1 hour!" :
 				"Play for a total of 1 hour";
 			break;
 		
 		case 15:
-			Desc = HC ? "Spent a total of 30 seconds mid-air doing jumps!" :
+			Desc = HasCompleted ? "Spent a total of 30 seconds mid-air doing jumps!" :
 				"Spend a total of 30 seconds mid-air doing jumps";
 			break;
 		case 16:
-			Desc = HC ? "Completed a total of 50 Emergency Call (Green Marker) missions!" :
+			Desc = HasCompleted ? "Completed a total of 50 Emergency Call (Green Marker) missions!" :
 				"Complete a total of 50 Emergency Call (Green Marker) missions";
 			break;
 		case 17:
-			Desc = HC ? "Held a single drift for 10 seconds!" :
+			Desc = HasCompleted ? "Held a single drift for 10 seconds!" :
 				"Hold a single drift for 10 seconds";
 			break;
 		case 18:
-			Desc = HC ? "Drifted for a total of 100 seconds!" :
+			Desc = HasCompleted ? "Drifted for a total of 100 seconds!" :
 				"Drift for a total of 100 seconds";
 			break;
 		case 19:
-			Desc = HC ? "Collected a total of 200 bonus coins!" :
+			Desc = HasCompleted ? "Collected a total of 200 bonus coins!" :
 				"Collect a total of 200 bonus coins";
 			break;
 		
 		case 20:
-			Desc = HC ? "Played for a total of 5 hours!" :
+			Desc = HasCompleted ? "Played for a total of 5 hours!" :
 				"Play for a total of 5 hours";
 			break;
 		case 21:
-			Desc = HC ? "Completed a total of 100 Emergency Call (Green Marker) missions!" :
+			Desc = HasCompleted ? "Completed a total of 100 Emergency Call (Green Marker) missions!" :
 				"Complete a total of 100 Emergency Call (Green Marker) missions";
 			break;
 		case 22:
-			Desc = HC ? "Completed a chase mission in less than 30 seconds!" :
+			Desc = HasCompleted ? "Completed a chase mission in less than 30 seconds!" :
 				"Complete a chase mission in less than 30 seconds";
 			break;
 		case 23:
-			Desc = HC ? "Spent a total of 100 seconds mid-air doing jumps!" :
+			Desc = HasCompleted ? "Spent a total of 100 seconds mid-air doing jumps!" :
 				"Spend a total of 100 seconds mid-air doing jumps";
 			break;
 		
 		case 24:
-			Desc = HC ? "Played for a total of 12 hours!" :
+			Desc = HasCompleted ? "Played for a total of 12 hours!" :
 				"Play for a total of 12 hours";
 			break;
 		case 25:
-			Desc = HC ? "Drifted for a total of 200 seconds!" :
+			Desc = HasCompleted ? "Drifted for a total of 200 seconds!" :
 				"Drift for a total of 200 seconds";
 			break;
 		
 		case 26:
-			Desc = HC ? "Completed 20 missions in a row without failure!" :
+			Desc = HasCompleted ? "Completed 20 missions in a row without failure!" :
 				"Complete 20 missions in a row without failure";
 			break;
 		case 27:
-			Desc = HC ? "Completed a total of 50 Police Chase (Orange Marker) missions!" :
+			Desc = HasCompleted ? "Completed a total of 50 Police Chase (Orange Marker) missions!" :
 				"Complete a total of 50 Police Chase (Orange Marker) missions";
 			break;
 		
 		case 28:
-			Desc = HC ? "Held your car on 2 wheels for 5 seconds!" :
+			Desc = HasCompleted ? "Held your car on 2 wheels for 5 seconds!" :
 				"Hold your car on 2 wheels for 5 seconds";
 			break;
 		
 		case 29:
-			Desc = HC ? "Played for a total of 24 hours!" :
+			Desc = HasCompleted ? "Played for a total of 24 hours!" :
 				"Play for a total of 24 hours";
 			break;
 		
 		case 30:
-			Desc = HC ? "Purchased all vehicles!" :
+			Desc = HasCompleted ? "Purchased all vehicles!" :
 				"Purchase all vehicles";
 			break;
 		
 		case 31:
-			Desc = HC ? "Collected a total of 500 bonus coins!" :
+			Desc = HasCompleted ? "Collected a total of 500 bonus coins!" :
 				"Collect a total of 500 bonus coins";
 			break;
 		
 		case 32:
-			Desc = HC ? "Completed a total of 250 Emergency Call (Green Marker) missions!" :
+			Desc = HasCompleted ? "Completed a total of 250 Emergency Call (Green Marker) missions!" :
 				"Complete a total of 250 Emergency Call (Green Marker) missions";
 			break;
 		
 		case 33:
-			Desc = HC ? "Drifted for a total of 500 seconds!" :
+			Desc = HasCompleted ? "Drifted for a total of 500 seconds!" :
 				"Drift for a total of 500 seconds";
 			break;
 		
 		case 34:
-			Desc = HC ? "Spent a total of 200 seconds mid-air doing jumps!" :
+			Desc = HasCompleted ? "Spent a total of 200 seconds mid-air doing jumps!" :
 				"Spend a total of 200 seconds mid-air doing jumps";
 			break;
 		
 		case 35:
-			Desc = HC ? "Completed a total of 100 Police Chase (Orange Marker) missions!" :
+			Desc = HasCompleted ? "Completed a total of 100 Police Chase (Orange Marker) missions!" :
 				"Complete a total of 100 Police Chase (Orange Marker) missions";
 			break;
 		
 		case 36:
-			Desc = HC ? "Completed a total of 500 Emergency Call (Green Marker) missions!" :
+			Desc = HasCompleted ? "Completed a total of 500 Emergency Call (Green Marker) missions!" :
 				"Complete a total of 500 Emergency Call (Green Marker) missions";
 			break;
 		
 		case 37:
-			Desc = HC ? "Drifted for a total of 1000 seconds!" :
+			Desc = HasCompleted ? "Drifted for a total of 1000 seconds!" :
 				"Drift for a total of 1000 seconds";
 			break;
 		
 		case 38:
-			Desc = HC ? "Spent a total of 500 seconds mid-air doing jumps!" :
+			Desc = HasCompleted ? "Spent a total of 500 seconds mid-air doing jumps!" :
 				"Spend a total of 500 seconds mid-air doing jumps";
 			break;
 		
 		case 39:
-			Desc = HC ? "Collected a total of 1000 bonus coins!" :
+			Desc = HasCompleted ? "Collected a total of 1000 bonus coins!" :
 				"Collect a total of 1000 bonus coins";
 			break;
 		
 		case 40:
-			Desc = HC ? "Completed a total of 250 Police Chase (Orange Marker) missions!" :
+			Desc = HasCompleted ? "Completed a total of 250 Police Chase (Orange Marker) missions!" :
 				"Complete a total of 250 Police Chase (Orange Marker) missions";
 			break;
 		
 		case 41:
-			Desc = HC ? "Spent a total of 1000 seconds mid-air doing jumps!" :
+			Desc = HasCompleted ? "Spent a total of 1000 seconds mid-air doing jumps!" :
 				"Spend a total of 1000 seconds mid-air doing jumps";
 			break;
 		
 		case 42:
-			Desc = HC ? "Completed a total of 500 Police Chase (Orange Marker) missions!" :
+			Desc = HasCompleted ? "Completed a total of 500 Police Chase (Orange Marker) missions!" :
 				"Complete a total of 500 Police Chase (Orange Marker) missions";
 			break;
 		
 		case 43:
-			Desc = HC ? "Purchased all upgrades for all vehicles! (Congratulations!)" :
+			Desc = HasCompleted ? "Purchased all upgrades for all vehicles! (Congratulations!)" :
 				"Purchase all upgrades for all vehicles";
 			break;
 		}
@@ -341,7 +341,7 @@ public class PropertyManager : MonoBehaviour
 		return Desc;
 	}
 	
-	public string GetAchivementOther(int AchID, string Request)
+	public string GetAchievementOther(int AchID, string Request)
 	{
 		string Title = string.Empty;
 		int Reward = 0;
@@ -647,9 +647,8 @@ public class PropertyManager : MonoBehaviour
 		
 		SaveHackCheck.Instance.SaveInt("HasAchievement" + AchID, 1);
 		
-		string Title = GetAchivementOther(AchID, "title");
-		string Desc = GetAchivementDescription(AchID, true);
-		int Reward = int.Parse(GetAchivementOther(AchID, "reward"));
+		string Title = GetAchievementOther(AchID, "title");
+		int Reward = int.Parse(GetAchievementOther(AchID, "reward"));
 		
 		CreditsManager.Instance.AddCredits(Reward);
 		
@@ -875,10 +874,10 @@ public class PropertyManager : MonoBehaviour
 		}
 	}
 	
-	public string TextFriendlyNextAdTime(int InTimestamp)
+	public string TextFriendlyDuration(int InSeconds)
 	{
 		System.DateTime end = new System.DateTime(1970,1,1,0,0,0,System.DateTimeKind.Utc);
-		end = end.AddSeconds(InTimestamp);
+		end = end.AddSeconds(InSeconds);
 		
 		return (end.Hour != 1 ? 	"" + end.Hour+"h"	: "" + end.Hour +"h") + " "
 			+ (end.Minute != 1 ? 	"" + end.Minute+"m" : "" + end.Minute +"m") + " "
@@ -1008,40 +1007,40 @@ public class PropertyManager : MonoBehaviour
 	
 	private void GivePlayOfDayReward(int DateDifference)
 	{
-		int[] Indexer = new int[8];
-		Indexer[0] = 3600; 		//1hr
-		Indexer[1] = 43200;		//12hr
-		Indexer[2] = 86400;		//24hr
-		Indexer[3] = 172800;	//2 days
-		Indexer[4] = 432000;	//5 days
-		Indexer[5] = 604800;	//1 week
-		Indexer[6] = 1209600;	//2 weeks
-		Indexer[7] = 2592000;	//1 month
+		int[] Thresholds = new int[8];
+		Thresholds[0] = 3600; 		//1hr
+		Thresholds[1] = 43200;		//12hr
+		Thresholds[2] = 86400;		//24hr
+		Thresholds[3] = 172800;	//2 days
+		Thresholds[4] = 432000;	//5 days
+		Thresholds[5] = 604800;	//1 week
+		Thresholds[6] = 1209600;	//2 weeks
+		Thresholds[7] = 2592000;	//1 month
 		
 		string Body = string.Empty;
 		
-		if (DateDifference <= Indexer[0]){ //1h
+		if (DateDifference <= Thresholds[0]){ //1h
 			Body = "[62B34E]You're back so soon!\n\nYou've been given [00FF00]" + PlayOfDayReward +
 				"[-] cr for playing today![-]";
-		}else if (DateDifference <= Indexer[1]){ //12h
+		}else if (DateDifference <= Thresholds[1]){ //12h
 			Body = "[62B34E]Hey you're back!\n\nYou've been given [00FF00]" + PlayOfDayReward +
 				"[-] cr for playing today![-]";
-		}else if (DateDifference <= Indexer[2]){ //24h
+		}else if (DateDifference <= Thresholds[2]){ //24h
 			Body = "[62B34E]Welcome back!\n\nYou've been given [00FF00]" + PlayOfDayReward +
 				"[-] cr for playing today![-]";
-		}else if (DateDifference <= Indexer[3]){ //2d
+		}else if (DateDifference <= Thresholds[3]){ //2d
 			Body = "[62B34E]You missed your play of the day bonus yesterday!\n\nYou've been given [00FF00]" + PlayOfDayReward +
 				"[-] cr for playing today![-]";
-		}else if (DateDifference <= Indexer[4]){ //5d
+		}else if (DateDifference <= Thresholds[4]){ //5d
 			Body = "[62B34E]You've missed a few play of the day bonuses!\n\nYou've been given [00FF00]" + PlayOfDayReward +
 				"[-] cr for playing today![-]";
-		}else if (DateDifference <= Indexer[5]){ //1w
+		}else if (DateDifference <= Thresholds[5]){ //1w
 			Body = "[62B34E]Aww you haven't played since last week!\n\nYou've been given [00FF00]" + PlayOfDayReward +
 				"[-] cr for playing today![-]";
-		}else if (DateDifference <= Indexer[6]){ //2w
+		}else if (DateDifference <= Thresholds[6]){ //2w
 			Body = "[62B34E]You're back, you haven't played for a while!\n\nYou've been given [00FF00]" + PlayOfDayReward +
 				"[-] cr for playing today![-]";
-		}else if (DateDifference <= Indexer[7]){ //1m
+		}else if (DateDifference <= Thresholds[7]){ //1m
 			Body = "[62B34E]Wow you haven't played in a long time!\n\nYou've been given [00FF00]" + PlayOfDayReward +
 				"[-] cr for playing today![-]";
 		}else{ //More than a month

@@ -13,10 +13,10 @@ public class SetAchievementDisplay : MonoBehaviour {
         SelfAchievementContainer.alpha = IsCompleted ? 1.0f : 0.6f;
         SelfAchievementIcon.alpha = IsCompleted ? 1.0f : 0.4f;
 
-        string title = PropertyManager.Instance.GetAchivementOther(AchievementID, "title") + " (" + int.Parse(PropertyManager.Instance.GetAchivementOther(AchievementID, "reward")).ToString("n0") + " CR)";
+        string title = PropertyManager.Instance.GetAchievementOther(AchievementID, "title") + " (" + int.Parse(PropertyManager.Instance.GetAchievementOther(AchievementID, "reward")).ToString("n0") + " CR)";
         SelfAchievementTitle.text = title;
 
-        string description = PropertyManager.Instance.GetAchivementDescription(AchievementID, IsCompleted);
+        string description = PropertyManager.Instance.GetAchievementDescription(AchievementID, IsCompleted);
         SelfAchievementLabel.text = IsCompleted==true ? "Already earned!\n" + description : description  + " to earn this achievement!";
     }
 }
