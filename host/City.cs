@@ -28,7 +28,7 @@ public static class City
 		Transform cars = B.Obj("PlayerVehicles", city).transform;
 		vsm.Vehicles.Clear();
 		for (int i = 0; i < vehicles; i++)
-			vsm.Vehicles.Add(PlayerCar(i, cars, Find("Turntable").position, upgrades.UpgradeIcons[4].get.Count));
+			vsm.Vehicles.Add(PlayerCar(i, cars, Find("Turntable").position, upgrades.UpgradeIcons[(int)ItemManager.Category.Sirens].get.Count));
 		vsm.DriveStartTransform = B.Obj("DriveStart", city, P(-375f, -375f)).transform;
 		vsm.DriveStartTransform.rotation = Quaternion.Euler(0f, 90f, 0f);
 		vsm.SkyboxMain = B.Add<RealSky>("Skybox", city);

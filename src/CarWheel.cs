@@ -404,8 +404,7 @@ public class CarWheel : MonoBehaviour
 	float GetFixedSlope(List<float> Coefs, float absSlip, float asymSlip, float asymValue, float valueFactor)
 	{
 		float tempAsymValue = GetValue(Coefs, asymValue/m_DeltaTimeFactor, asymSlip);
-		float tempAsymSlope = GetSlope(Coefs, absSlip, tempAsymValue + (absSlip - asymSlip)*valueFactor) * m_DeltaTimeFactor;
-		return tempAsymSlope;
+		return GetSlope(Coefs, absSlip, tempAsymValue + (absSlip - asymSlip)*valueFactor) * m_DeltaTimeFactor;
 	}
 
 	/// <summary>

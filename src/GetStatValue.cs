@@ -36,7 +36,7 @@ public class GetStatValue : MonoBehaviour
 			break;
 		
 		case "TotalMilesDriven" :	//Get total meters driven by player, converted to miles
-			SelfLabel.text = ((float)PM.TotalMetersDriven/1609.344f).ToString("F2")+" miles";
+			SelfLabel.text = (PM.TotalMetersDriven/1609.344f).ToString("F2")+" miles";
 			break;
 		
 		case "FullUpgradedVehicles" :	//Count up the amount of fully-upgraded vehicles the player owns
@@ -97,7 +97,7 @@ public class GetStatValue : MonoBehaviour
 			break;
 		
 		case "TotalMilesDriven" :	//Get total meters driven by player, converted to miles
-			SelfLabel.text = ((float)PM.TotalMetersDriven/1609.344f).ToString("F2")+" miles";
+			SelfLabel.text = (PM.TotalMetersDriven/1609.344f).ToString("F2")+" miles";
 			break;
 		
 		case "FullUpgradedVehicles" :	//Count up the amount of fully-upgraded vehicles the player owns

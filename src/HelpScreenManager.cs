@@ -193,7 +193,7 @@ private EventDelegate NextNotifyOnFinish;
 		if (!IsActive) {
 			TitleLabel.text = string.Empty;
 			 MainLabel.text = string.Empty;
-			(ResumeLabel).text =  string.Empty;
+			ResumeLabel.text =  string.Empty;
 			}
 			HelpScreen.SetActive(IsActive);
 			

@@ -317,7 +317,7 @@ public class MissionManager : MonoBehaviour
 
 						CM_MetersDrivenBefore = PropertyManager.Instance.TotalMetersDriven;
 
-						int RandAI = Mathf.Clamp(Mathf.CeilToInt(Random.Range(0f,(float)FleeCarAI.Count)) - 1, 0, FleeCarAI.Count - 1);
+						int RandAI = Mathf.Clamp(Mathf.CeilToInt(Random.Range(0f,FleeCarAI.Count)) - 1, 0, FleeCarAI.Count - 1);
 					
 						AIVehicle = (GameObject)Instantiate(FleeCarAI[RandAI],TrafficManager.Instance.GetRandomWaypoint(), Quaternion.identity); //get spawn
 
@@ -426,11 +426,11 @@ public class MissionManager : MonoBehaviour
 			//generate desceiptions for missions and tie them to the indexing of the mission zones, and reset and reaqdd every call so the positions keeps changing
 			string CurDescText = string.Empty;
 
-			CurDescText += CrimeNameList[Random.Range(0,CrimeNameList.Count)].ToString();
+			CurDescText += CrimeNameList[Random.Range(0,CrimeNameList.Count)];
 			CurDescText += " reported, drive to ";
-			CurDescText += CrimeLocationList[Random.Range(0,CrimeLocationList.Count)].ToString();
+			CurDescText += CrimeLocationList[Random.Range(0,CrimeLocationList.Count)];
 			CurDescText += " ";
-			CurDescText += CrimeEndMessage[Random.Range(0,CrimeEndMessage.Count)].ToString();
+			CurDescText += CrimeEndMessage[Random.Range(0,CrimeEndMessage.Count)];
 			GreenMissionDescriptions.Add(CurDescText);
 		}
 	}

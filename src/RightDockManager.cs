@@ -267,13 +267,13 @@ public class RightDockManager : MonoBehaviour
 		
 		switch(Category)
 		{
-		case 1:
+		case (int)ItemManager.Category.Wheels:
 			VehicleSetupManager.Instance.UpdateWheelMaterial(ItemID);
 			break;
-		case 4:
+		case (int)ItemManager.Category.Sirens:
 			VehicleSetupManager.Instance.UpdateSirenID(ItemID);
 			break;
-		case 5:
+		case (int)ItemManager.Category.Windows:
 			VehicleSetupManager.Instance.UpdateWindowID(ItemID);
 			break;
 		}

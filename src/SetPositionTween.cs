@@ -42,12 +42,12 @@ public class SetPositionTween : MonoBehaviour
 	{	
 		SelfWidget.UpdateAnchors();
 		
-		SelfTween.from.x = OverrideX ? StartOverrideX * (((float)Screen.width) / 800f) : this.transform.localPosition.x;
-		SelfTween.from.y = OverrideY ? StartOverrideY * (((float)Screen.height) / 480f) : this.transform.localPosition.y;
+		SelfTween.from.x = OverrideX ? StartOverrideX * (Screen.width / 800f) : this.transform.localPosition.x;
+		SelfTween.from.y = OverrideY ? StartOverrideY * (Screen.height / 480f) : this.transform.localPosition.y;
 		
 		// Set Movement
-		SelfTween.to.x = !MovementToSelf ? this.transform.localPosition.x + (MovementX * (((float)Screen.width) / 800f)) : this.transform.localPosition.x;
-		SelfTween.to.y = !MovementToSelf ? this.transform.localPosition.y + (MovementY * (((float)Screen.height) / 480f)) : this.transform.localPosition.y;
+		SelfTween.to.x = !MovementToSelf ? this.transform.localPosition.x + (MovementX * (Screen.width / 800f)) : this.transform.localPosition.x;
+		SelfTween.to.y = !MovementToSelf ? this.transform.localPosition.y + (MovementY * (Screen.height / 480f)) : this.transform.localPosition.y;
 		
 		AlignmentComplete = true;
 		

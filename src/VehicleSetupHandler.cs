@@ -183,7 +183,7 @@ public class VehicleSetupHandler : MonoBehaviour
 	
 	public void UpdateSelectedWindows(int WindowID = -1)
 	{
-		int MaxWindows = UpgradesTableManager.Instance.GetCategoryItemCount(5) - 1;
+		int MaxWindows = UpgradesTableManager.Instance.GetCategoryItemCount((int)ItemManager.Category.Windows) - 1;
 		if(MaxWindows > 0)
 		{
 			WindowMat.SetFloat("_Alpha", (float)WindowID / (float)MaxWindows);
