@@ -1,4 +1,4 @@
-// One short test a job of the driving side (jobs 6-13 and 20), driven as a player would.
+// One short test a job of the driving side, driven as a player would.
 using System.IO;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,5 @@
-// One short test a job of the garage side (jobs 1-5 and 13-19), driven as a player would.
+// One short test a job of the garage side, driven as a player would: the garage in MenuJobs, the
+// back key, adverts, sound, stats, help, save check and developer screen in MenuServiceJobs.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -109,7 +110,7 @@ public class MenuJobs : Session
 	}
 }
 
-public class MenuJobs2 : Session
+public class MenuServiceJobs : Session
 {
 	[Fact]
 	public void BackKey_OpensPreClose_AndTheBackWindowButtonsCloseQuitOrRate()
